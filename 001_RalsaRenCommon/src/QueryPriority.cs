@@ -1,0 +1,13 @@
+namespace RalsaRen.Common
+{
+    public enum QueryPriority
+    {
+        /// <summary>
+        /// Declared in order from shortest wait to longest.
+        /// </summary>
+        VeryHigh,
+        High,
+        Medium,
+        Low
+    }
+}

@@ -1,0 +1,32 @@
+using System.ComponentModel;
+
+namespace AdvancedDataGridView
+{
+    /// <summary>
+    /// Handlers can set the inherited Cancel flag before a node collapses.
+    /// </summary>
+    public class CollapsingEventArgs : CancelEventArgs
+    {
+        private TreeGridNode _node;
+
+        /// <summary>
+        /// Private, so every instance has to be given a node.
+        /// </summary>
+        private CollapsingEventArgs()
+        { 
+        }
+        
+        public CollapsingEventArgs(TreeGridNode node)
+        {
+            this._node = node;
+        }
+
+        public TreeGridNode Node
+        {
+            get
+            {
+                return _node;
+            }
+        }
+    }
+}
