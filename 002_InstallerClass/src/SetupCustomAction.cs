@@ -132,7 +132,7 @@ namespace InstallerClass
             #region Run Mobile Hunt
 
             var startInfo = new System.Diagnostics.ProcessStartInfo();
-            startInfo.FileName = String.Format(@"{0}Mobile-Hunt.exe", Context.Parameters["targetDir"]);
+            startInfo.FileName = String.Format(@"{0}RalsaRen.exe", Context.Parameters["targetDir"]);
             // Relative paths used by the application resolve against the install folder.
             startInfo.WorkingDirectory = Context.Parameters["targetDir"];
             System.Diagnostics.Process.Start(startInfo);

@@ -36,7 +36,7 @@ namespace RalsaRen
                 qg.Sites = (oleReader.IsDBNull(3)) ? String.Empty : oleReader["Sites"].ToString();
                 // A null or "-1" Priority means Normal. Any other value goes to Enum.Parse, which
                 // accepts a member name or a number; an unknown name throws.
-                qg.Priority = (oleReader.IsDBNull(4) || oleReader["Priority"].ToString().Equals("-1")) ? QueryPriority.Normal : (QueryPriority)Enum.Parse(typeof(QueryPriority), oleReader["Priority"].ToString());
+                qg.Priority = (oleReader.IsDBNull(4) || oleReader["Priority"].ToString().Equals("-1")) ? QueryPriority.Medium : (QueryPriority)Enum.Parse(typeof(QueryPriority), oleReader["Priority"].ToString());
                 // No null check is needed here: a DBNull value's ToString() is an empty string.
                 qg.Category = oleReader["Category"].ToString();
                 queryGroups.Add(qg);
@@ -76,7 +76,7 @@ namespace RalsaRen
                     q.MaxResults = int.Parse(oleReader["MaxResults"].ToString());
                     q.QueryGroupID = int.Parse(oleReader["QueryGroupID"].ToString());
                     q.SiteID = int.Parse(oleReader["SiteID"].ToString());
-                    q.Priority = (oleReader.IsDBNull(2) || oleReader["Priority"].ToString().Equals("-1")) ? QueryPriority.Normal : (QueryPriority)Enum.Parse(typeof(QueryPriority), oleReader["Priority"].ToString());
+                    q.Priority = (oleReader.IsDBNull(2) || oleReader["Priority"].ToString().Equals("-1")) ? QueryPriority.Medium : (QueryPriority)Enum.Parse(typeof(QueryPriority), oleReader["Priority"].ToString());
                     q.Category = oleReader["Category"].ToString();
                     queries.Add(q);
                 }

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using RalsaRen.RalsaRenWS;
 using RalsaRen.Common;
-using RalsaRen.ListingsDB;
 using System.Threading;
 using System.ComponentModel;
 using System.Globalization;

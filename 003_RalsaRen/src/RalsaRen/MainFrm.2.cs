@@ -16,11 +16,9 @@ using System.Security.Cryptography;
 using RalsaRen.Common;
 using RalsaRen.CustomObjects;
 using GrayIris.Utilities;
-using GrayIris.Utilities.Configuration;
 using GrayIris.Utilities.UI.Controls;
 using Microsoft.Win32;
 using AdvancedDataGridView;
-using WebUpdate;
 
 namespace RalsaRen
 {
@@ -381,8 +379,8 @@ namespace RalsaRen
                                     qNode.Cells[8].Value = q.SearchCriteria;
                                     DataUtil.UpdateQuery(q.QueryID, q.SearchCriteria, q.Url);
                                     // An existing query is restarted with the new URL. It is
-                                    // stopped first only when it is Searching or Finished.
-                                    if (q.State == QueryState.Searching || q.State == QueryState.Finished)
+                                    // stopped first only when it is Working or Running.
+                                    if (q.State == QueryState.Working || q.State == QueryState.Running)
                                     {
                                         q.Stop();
                                     }

@@ -271,7 +271,7 @@ namespace RalsaRen
                             // The group's state is read once before the loop. Each child is then
                             // toggled the same way, even if a child's own state differs from the
                             // group's.
-                            if (state == QueryState.Stop)
+                            if (state == QueryState.Stopped)
                                 queryGroup.QueryList[i].Start();
                             else
                                 queryGroup.QueryList[i].Stop();
@@ -281,7 +281,7 @@ namespace RalsaRen
                     {
                         Query query = GetQuery(node.Parent.Cells[0].Value.ToString(), node.Cells[0].Value.ToString());
 
-                        if (query.State == QueryState.Stop)
+                        if (query.State == QueryState.Stopped)
                             query.Start();
                         else
                             query.Stop();
@@ -807,11 +807,11 @@ namespace RalsaRen
         {
             switch (state)
             {
-                case QueryState.Start:
+                case QueryState.Running:
                     return searchIconList.Images["download.gif"];
                 case QueryState.Working:
                     return searchIconList.Images["loop.gif"];
-                case QueryState.Stop:
+                case QueryState.Stopped:
                     return searchIconList.Images["bstop.gif"];
                 // Any unknown state is shown with the stop icon.
                 default:
@@ -854,10 +854,10 @@ namespace RalsaRen
                             }
 
                             // A group turns Stop only when every child already has that state. Any
-                            // Working or Start report from a single query switches the group at
+                            // Working or Running report from a single query switches the group at
                             // once. For example, with 3 children and 2 stopped, the group keeps
                             // its old state until the third one stops.
-                            if ((state == QueryState.Stop && count == tgvSearch.Nodes[i].Nodes.Count) || state == QueryState.Working || state == QueryState.Start)
+                            if ((state == QueryState.Stopped && count == tgvSearch.Nodes[i].Nodes.Count) || state == QueryState.Working || state == QueryState.Running)
                             {
                                 tgvSearch.Nodes[i].Cells[3].Value = GetStateImage(state);
                                 // qgList[i] is assumed to exist here, because this line does not

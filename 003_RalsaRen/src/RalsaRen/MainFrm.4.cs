@@ -11,13 +11,7 @@ using System.Web.UI;
 using System.Xml.Serialization;
 using System.Windows.Forms;
 using RalsaRen.Common;
-using RalsaRen.Common.BL;
-using RalsaRen.Common.BL.Sites;
-using RalsaRen.Common.Controls;
 using RalsaRen.CustomObjects;
-using RalsaRen.Common.DAL;
-using RalsaRen.Common.Flash;
-using RalsaRen.Common.Flash.Banners;
 using GrayIris.Utilities.UI.Controls;
 using AdvancedDataGridView;
 

@@ -381,14 +381,14 @@ namespace RalsaRen
 
                         // A listing with no detail is treated as read and the browser is cleared.
                         // Nothing is cached or stored.
-                        if (cd.Status == ProcessorDetailStatus.NoDetail)
+                        if (cd.Status == ProcessorDetailStatus.NotAvailable)
                         {
                             wbDescription.DocumentText = String.Empty;
                             dataGridView1["IsNew", rowIndex].Value = false;
 
                             return;
                         }
-                        else if (cd.Status == ProcessorDetailStatus.UnexpectedError)
+                        else if (cd.Status == ProcessorDetailStatus.Error)
                         {
                             MessageBox.Show(CultureUtil.GetResourceString("VehicleDetailError"));
                             wbDescription.DocumentText = String.Empty;

@@ -7,11 +7,11 @@ namespace RalsaRen
     {
         /// <summary>
         /// Resolves against the executable's folder, not the working directory: "img\a.png" becomes
-        /// "&lt;exe folder&gt;\img\a.png".
+        /// "&lt;exe folder&gt;\img\a.png", with the platform's separator throughout.
         /// </summary>
         public static string GetRealPath(string path)
         {
-            return string.Format("{0}\\{1}", Path.GetDirectoryName(Application.ExecutablePath), path);
+            return Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), path.Replace('\\', Path.DirectorySeparatorChar));
         }
     }
 }

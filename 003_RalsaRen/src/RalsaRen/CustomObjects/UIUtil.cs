@@ -12,16 +12,16 @@ namespace RalsaRen.CustomObjects
     class UIUtil
     {
         /// <summary>
-        /// Only this getter and the theme name have a RalsaRen case. The other getters return black
-        /// for every theme but MobileHunt.
+        /// Only this getter and the theme name have an Ocean case. The other getters return black
+        /// for every theme but Gold.
         /// </summary>
         public static Color GetFontForeColor()
         {
             switch (AppSettings.AppTheme)
             {
-                case AppSettings.Theme.MobileHunt:
+                case AppSettings.Theme.Gold:
                     return ColorTranslator.FromHtml("#9C2C29");
-                case AppSettings.Theme.RalsaRen:
+                case AppSettings.Theme.Ocean:
                     return ColorTranslator.FromHtml("#397184");
                 default:
                     return Color.Black;
@@ -31,19 +31,19 @@ namespace RalsaRen.CustomObjects
         public static Color GetResultsLinksColor()
         {
             AppSettings.Theme theme = AppSettings.AppTheme;
-            if (theme == AppSettings.Theme.MobileHunt)
+            if (theme == AppSettings.Theme.Gold)
                 return ColorTranslator.FromHtml("#5A4A3D");
             else
                 return Color.Black;
         }
 
         /// <summary>
-        /// For any theme but MobileHunt the grid colour is black as well.
+        /// For any theme but Gold the grid colour is black as well.
         /// </summary>
         public static Color GetResultsGridColor()
         {
             AppSettings.Theme theme = AppSettings.AppTheme;
-            if (theme == AppSettings.Theme.MobileHunt)
+            if (theme == AppSettings.Theme.Gold)
                 return ColorTranslator.FromHtml("#EDE8E4");
             else
                 return Color.Black;
@@ -52,7 +52,7 @@ namespace RalsaRen.CustomObjects
         public static Color GetResultsHeaderForeColor()
         {
             AppSettings.Theme theme = AppSettings.AppTheme;
-            if (theme == AppSettings.Theme.MobileHunt)
+            if (theme == AppSettings.Theme.Gold)
                 return Color.White;
             else
                 return Color.Black;
@@ -61,7 +61,7 @@ namespace RalsaRen.CustomObjects
         public static Color GetResultsHeaderBackColor()
         {
             AppSettings.Theme theme = AppSettings.AppTheme;
-            if (theme == AppSettings.Theme.MobileHunt)
+            if (theme == AppSettings.Theme.Gold)
                 return ColorTranslator.FromHtml("#DD1F19");
             else
                 return Color.Black;
@@ -71,7 +71,7 @@ namespace RalsaRen.CustomObjects
         {
             AppSettings.Theme theme = AppSettings.AppTheme;
             // Shares its value with GetSelectedRefineSearchTabForeColor.
-            if (theme == AppSettings.Theme.MobileHunt)
+            if (theme == AppSettings.Theme.Gold)
                 return ColorTranslator.FromHtml("#FFDD8C");
             else
                 return Color.Black;
@@ -80,7 +80,7 @@ namespace RalsaRen.CustomObjects
         public static Color GetHeaderBackColor()
         {
             AppSettings.Theme theme = AppSettings.AppTheme;
-            if (theme == AppSettings.Theme.MobileHunt)
+            if (theme == AppSettings.Theme.Gold)
                 return ColorTranslator.FromHtml("#ED2E24");
             else
                 return Color.Black;
@@ -89,7 +89,7 @@ namespace RalsaRen.CustomObjects
         public static Color GetSelectedRefineSearchTabForeColor()
         {
             AppSettings.Theme theme = AppSettings.AppTheme;
-            if (theme == AppSettings.Theme.MobileHunt)
+            if (theme == AppSettings.Theme.Gold)
                 return ColorTranslator.FromHtml("#FFDD8C");
             else
                 return Color.Black;
@@ -101,7 +101,7 @@ namespace RalsaRen.CustomObjects
         public static Color GetRefineSearchTabForeColor()
         {
             AppSettings.Theme theme = AppSettings.AppTheme;
-            if (theme == AppSettings.Theme.MobileHunt)
+            if (theme == AppSettings.Theme.Gold)
                 return Color.Black;
             else
                 return Color.Black;
@@ -110,7 +110,7 @@ namespace RalsaRen.CustomObjects
         public static Color GetResultsQueryForeColor()
         {
             AppSettings.Theme theme = AppSettings.AppTheme;
-            if (theme == AppSettings.Theme.MobileHunt)
+            if (theme == AppSettings.Theme.Gold)
                 return ColorTranslator.FromHtml("#5B4D42");
             else
                 return Color.Black;
@@ -118,15 +118,15 @@ namespace RalsaRen.CustomObjects
         }
 
         /// <summary>
-        /// Any theme without its own case falls back to "gold", the same name MobileHunt uses.
+        /// Any theme without its own case falls back to "gold", the same name Gold uses.
         /// </summary>
         public static string GetCurrentThemeName()
         {
             switch (AppSettings.AppTheme)
             {
-                case AppSettings.Theme.MobileHunt:
+                case AppSettings.Theme.Gold:
                     return "gold";
-                case AppSettings.Theme.RalsaRen:
+                case AppSettings.Theme.Ocean:
                     return "ocean";
                 default:
                     return "gold";                    
