@@ -1,12 +1,168 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Threading;
 using RalsaRen.Common;
 using Xunit;
+
+// The parts share static settings (AppSettings, the connection, the proxy): one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace RalsaRen.Tests
 {
     public class QueryEngineTests
     {
+        /// <summary>
+        /// Serves one picture on loopback and answers 404 for anything else.
+        /// </summary>
+        private static HttpListener ServePicture(out string baseUrl)
+        {
+            int port = new Random().Next(20000, 40000);
+            baseUrl = string.Format("http://localhost:{0}/", port);
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(baseUrl);
+            listener.Start();
+            ThreadPool.QueueUserWorkItem(delegate
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext c;
+                    try { c = listener.GetContext(); } catch (Exception) { return; }
+                    byte[] body = new byte[] { 71, 73, 70 };
+                    c.Response.StatusCode = c.Request.Url.AbsolutePath == "/pic/car.gif" ? 200 : 404;
+                    c.Response.OutputStream.Write(body, 0, body.Length);
+                    c.Response.Close();
+                }
+            });
+            return listener;
+        }
+
+        private class Form : IForm
+        {
+            public List<int> Alerts = new List<int>();
+            public Dictionary<string, string> Photos = new Dictionary<string, string>();
+            public bool FirstTimeSeen;
+            public void AddCar(CarList cl, bool checkAdded)
+            {
+                foreach (CarListItem cli in cl) cli.CarListItemID = "db" + cli.CarListItemID;
+            }
+            public void AddPhoto(string carID, string photoPath) { lock (Photos) Photos[carID] = photoPath; }
+            public void AddDetail(string carID, CarDetail cd) { }
+            public void SetStatus(string status) { }
+            public List<string> GetCarIDList(int queryID) { return new List<string>(); }
+            public void SetState(int queryGroupID, int queryID, QueryState state) { }
+            public bool UpdateQueryNumberOfVehicles(int queryID, bool isFirstTime) { FirstTimeSeen = isFirstTime; return true; }
+            public void ShowQueryAlert(Query q, int result) { lock (Alerts) Alerts.Add(result); }
+            public void UpdateQueryPriority(int queryID, QueryPriority priority) { }
+            public void UpdateQueryGroupPriority(int queryGroupID, QueryPriority priority) { }
+            public void SetFocusOnQuery(int queryID, bool setVehicleAsRead) { }
+            public string GetSelectedCountryCode() { return "DE"; }
+        }
+
+        /// <summary>
+        /// First run finds two cars with a picture; every later run reports no results.
+        /// </summary>
+        private class Processor : IProcessor
+        {
+            public int Runs;
+            public string PictureUrl;
+            public string BaseURL { get { return null; } set { } }
+            public CarDetail GetDetail(string url, string originalID) { return new CarDetail(); }
+            public int Test(string url) { return 0; }
+            public void GetList(object param)
+            {
+                Query q = (Query)param;
+                if (Interlocked.Increment(ref Runs) > 1)
+                {
+                    q.Done((int)ProcessorStatus.NoResults);
+                    return;
+                }
+                CarList cl = new CarList();
+                for (int i = 1; i <= 2; i++)
+                {
+                    CarListItem cli = new CarListItem();
+                    cli.CarListItemID = i.ToString();
+                    cl.Add(cli);
+                }
+                q.AddCar(cl);
+                q.PictureQueue.Push(new QueueItem(PictureUrl, "1", "o1"));
+                q.Done(cl.Count);
+            }
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++) Thread.Sleep(100);
+            Assert.True(condition());
+        }
+
+        [Fact]
+        public void QueryRunsProcessorReportsToFormAndFollowsPriority()
+        {
+            string baseUrl;
+            HttpListener listener = ServePicture(out baseUrl);
+            try
+            {
+                AppSettings.QueryHighPriority = 600;
+                AppSettings.QueryVeryHighPriority = 1;
+                Processor processor = new Processor();
+                processor.PictureUrl = baseUrl + "pic/car.gif";
+                Form form = new Form();
+                Query q = new Query(baseUrl, processor);
+                q.Priority = QueryPriority.High;
+                q.QueryID = 7;
+                q.IsFirstTime = true;
+                q.UIForm = form;
+                Assert.Equal(AppSettings.FirstTimeMaxResults, q.MaxResults);
+
+                q.Start();
+                WaitFor(delegate { lock (form.Photos) return form.Photos.ContainsKey("db1"); });
+                Assert.Equal(2, q.TotalItems);
+                Assert.True(form.FirstTimeSeen);
+                Assert.False(q.IsFirstTime);
+                Assert.Equal(AppSettings.MaxResults, q.MaxResults);
+                Assert.EndsWith("7_car.gif", form.Photos["db1"]);
+
+                // The restart runs at once and reports the negative status; the 1 s period then
+                // runs it again, which the old 600 s period would not.
+                q.Priority = QueryPriority.VeryHigh;
+                WaitFor(delegate { lock (form.Alerts) return form.Alerts.Count >= 2; });
+                Assert.Equal((int)ProcessorStatus.NoResults, form.Alerts[0]);
+
+                q.Stop();
+                Assert.Equal(QueryState.Stopped, q.State);
+                int runs = processor.Runs;
+                Thread.Sleep(2500);
+                Assert.Equal(runs, processor.Runs);
+            }
+            finally
+            {
+                listener.Close();
+            }
+        }
+
+        [Fact]
+        public void UtilNamesModulesAndDownloadsPictures()
+        {
+            Assert.Equal("autolist_example", Util.GetClassName("http://www.autolist.example/a?b"));
+            Assert.Equal("cars_example_org", Util.GetClassName("https://cars.example.org/"));
+
+            string baseUrl;
+            HttpListener listener = ServePicture(out baseUrl);
+            try
+            {
+                string path = Util.DownloadFile(baseUrl + "pic/car.gif", 3);
+                Assert.Equal(Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VImages"), "3_car.gif"), path);
+                Assert.Equal(3, File.ReadAllBytes(path).Length);
+                Assert.Equal(string.Empty, Util.DownloadFile(baseUrl + "pic/missing.gif", 3));
+            }
+            finally
+            {
+                listener.Close();
+            }
+        }
+
         [Fact]
         public void ExportWritesNumberedBlocks()
         {

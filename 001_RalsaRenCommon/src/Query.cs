@@ -321,6 +321,7 @@ namespace RalsaRen.Common
 				t = new System.Timers.Timer(_interval);
 				t.Elapsed += new ElapsedEventHandler(DoWork);
 			}
+			t.Interval = _interval;
 			// Resumes items left on the stacks by an earlier Stop.
 			if (_pictureQueue.Count > 0)
 			{
