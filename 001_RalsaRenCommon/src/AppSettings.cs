@@ -1,7 +1,7 @@
 #region Using directives
 
 using System;
-using System.Data.OleDb;
+using Mono.Data.Sqlite;
 
 #endregion
 
@@ -65,7 +65,7 @@ namespace RalsaRen.Common
         /// <summary>
         /// Shared by the whole application and stays null until it is assigned elsewhere.
         /// </summary>
-        public static OleDbConnection AppConnection;
+        public static SqliteConnection AppConnection;
         public static string SoundPath = string.Empty;
         public static bool DeleteCarsWhenApplicationStarts = false;
         public static bool ProcessDetails = false;

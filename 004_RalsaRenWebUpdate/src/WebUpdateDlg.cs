@@ -46,7 +46,7 @@ namespace RalsaRen.WebUpdate
     {
       string basePath = Path.GetFullPath(Application.StartupPath);
       string fullPath = Path.GetFullPath(string.Format("{0}\\{1}", basePath, relativeName));
-      string basePrefix = basePath.EndsWith("\\") ? basePath : basePath + "\\";
+      string basePrefix = basePath.EndsWith(Path.DirectorySeparatorChar.ToString()) ? basePath : basePath + Path.DirectorySeparatorChar;
       if (!fullPath.StartsWith(basePrefix, StringComparison.OrdinalIgnoreCase))
       {
         throw new InvalidDataException(string.Format("File name {0} lies outside the application folder.", relativeName));
@@ -90,7 +90,7 @@ namespace RalsaRen.WebUpdate
         foreach (string autoUpdateLine in autoUpdateLines)
         {
           string line = autoUpdateLine;
-          if (line.IndexOf("'") > 0)
+          if (line.IndexOf("'") >= 0)
           {
             line = line.Substring(0, line.IndexOf("'"));
           }

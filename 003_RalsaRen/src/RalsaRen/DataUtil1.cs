@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.OleDb;
+using Mono.Data.Sqlite;
 using RalsaRen.CustomObjects;
 using RalsaRen.Common;
 
@@ -17,13 +17,13 @@ namespace RalsaRen
         {
             List<QueryGroup> queryGroups = new List<QueryGroup>();
 
-            OleDbCommand oleCommand = new OleDbCommand();
+            SqliteCommand oleCommand = new SqliteCommand();
 
             oleCommand.Connection = AppSettings.AppConnection;
 
             oleCommand.CommandText = "SELECT [QueryGroupID], [SearchCriteria], [QueryString], [Sites], [Priority], [Category] FROM QueryGroup";
 
-            OleDbDataReader oleReader = oleCommand.ExecuteReader();
+            SqliteDataReader oleReader = oleCommand.ExecuteReader();
 
             while (oleReader.Read())
             {
@@ -51,13 +51,13 @@ namespace RalsaRen
         {
             List<Query> queries = new List<Query>();
 
-            OleDbCommand oleCommand = new OleDbCommand();
+            SqliteCommand oleCommand = new SqliteCommand();
 
             oleCommand.Connection = AppSettings.AppConnection;
 
             oleCommand.CommandText = string.Format("SELECT [QueryID], [Url], [Priority], [SearchCriteria], [Interval], [MaxResults], [QueryGroupID], [SiteID], [Category] FROM Query WHERE QueryGroupID = {0}", queryGroupID);
 
-            OleDbDataReader oleReader = oleCommand.ExecuteReader();
+            SqliteDataReader oleReader = oleCommand.ExecuteReader();
 
             while (oleReader.Read())
             {
@@ -95,13 +95,13 @@ namespace RalsaRen
         {
             CarList cars = new CarList();
 
-            OleDbCommand oleCommand = new OleDbCommand();
+            SqliteCommand oleCommand = new SqliteCommand();
 
             oleCommand.Connection = AppSettings.AppConnection;
 
             oleCommand.CommandText = string.Format("SELECT VehicleID, VehicleOriginalID, Make, Price, Description, DetailLink, PictureLink, DateAdded, VehicleTypeID, QueryID, Hidden FROM Vehicle WHERE QueryID = {0}", queryID);
 
-            OleDbDataReader oleReader = oleCommand.ExecuteReader();
+            SqliteDataReader oleReader = oleCommand.ExecuteReader();
 
             while (oleReader.Read())
             {
@@ -134,13 +134,13 @@ namespace RalsaRen
         {
             List<CarDetail> details = new List<CarDetail>();
 
-            OleDbCommand oleCommand = new OleDbCommand();
+            SqliteCommand oleCommand = new SqliteCommand();
 
             oleCommand.Connection = AppSettings.AppConnection;
 
             oleCommand.CommandText = string.Format("SELECT VehicleDetailID, VehicleID, Contact FROM VehicleDetail WHERE VehicleID = {0}", vehicleID);
 
-            OleDbDataReader oleReader = oleCommand.ExecuteReader();
+            SqliteDataReader oleReader = oleCommand.ExecuteReader();
 
             while (oleReader.Read())
             {
@@ -163,13 +163,13 @@ namespace RalsaRen
         {
             List<DetailSection> sections = new List<DetailSection>();
 
-            OleDbCommand oleCommand = new OleDbCommand();
+            SqliteCommand oleCommand = new SqliteCommand();
 
             oleCommand.Connection = AppSettings.AppConnection;
 
             oleCommand.CommandText = string.Format("SELECT VehicleDetailSectionID, VehicleDetailID, Name FROM VehicleDetailSection WHERE VehicleDetailID = {0}", vehicleDetailID);
 
-            OleDbDataReader oleReader = oleCommand.ExecuteReader();
+            SqliteDataReader oleReader = oleCommand.ExecuteReader();
 
             while (oleReader.Read())
             {
@@ -189,13 +189,13 @@ namespace RalsaRen
         {
             List<string> pictureLinks = new List<string>();
 
-            OleDbCommand oleCommand = new OleDbCommand();
+            SqliteCommand oleCommand = new SqliteCommand();
 
             oleCommand.Connection = AppSettings.AppConnection;
 
             oleCommand.CommandText = string.Format("SELECT VehicleDetailPictureID, VehicleDetailID, Url FROM VehicleDetailPicture WHERE VehicleDetailID = {0}", vehicleDetailID);
 
-            OleDbDataReader oleReader = oleCommand.ExecuteReader();
+            SqliteDataReader oleReader = oleCommand.ExecuteReader();
 
             while (oleReader.Read())
             {
@@ -213,13 +213,13 @@ namespace RalsaRen
         {
             List<Detail> details = new List<Detail>();
 
-            OleDbCommand oleCommand = new OleDbCommand();
+            SqliteCommand oleCommand = new SqliteCommand();
 
             oleCommand.Connection = AppSettings.AppConnection;
 
             oleCommand.CommandText = string.Format("SELECT VehicleDetailSectionDetailID, VehicleDetailSectionID, LanguageID, Name, Value FROM VehicleDetailSectionDetail WHERE VehicleDetailSectionID = {0} AND LanguageID = {1}", vehicleDetailSectionID, languageID);
 
-            OleDbDataReader oleReader = oleCommand.ExecuteReader();
+            SqliteDataReader oleReader = oleCommand.ExecuteReader();
 
             while (oleReader.Read())
             {

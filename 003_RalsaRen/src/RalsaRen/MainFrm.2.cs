@@ -818,6 +818,7 @@ namespace RalsaRen
                 // adding rows for a group that is gone.
                 qg.Dispose();
                 node.Parent.Nodes.Remove(node);
+                qgList.Remove(qg);
             }
             else if (q != null)
             {

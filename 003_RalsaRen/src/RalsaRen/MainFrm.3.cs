@@ -63,6 +63,7 @@ namespace RalsaRen
                     // visited valid. The removed group's ID is added to queryGroupIDs so the
                     // caller can delete it from the database as well.
                     tgvSearch.Nodes.RemoveAt(j);
+                    qgList.RemoveAt(j);
                 }
             }
         }

@@ -1,0 +1,351 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using AdvancedDataGridView;
+using RalsaRen.Common;
+using RalsaRen.RalsaRenWS;
+using Xunit;
+
+namespace RalsaRen.Tests
+{
+    /// <summary>
+    /// The main window behind the licence check (a LicenseData of the test's own) on a fresh
+    /// database holding one group "Golf" with two queries: a1 (with a stored detail) and a2
+    /// (hidden) for the first, b1 for the second.
+    /// </summary>
+    public class MainWindowTests
+    {
+        private const string SiteUrl = "http://www.fakesite.example/";
+
+        /// <summary>
+        /// The site of the test: lists nothing, answers every detail with a contact.
+        /// </summary>
+        public class FakeSite : IProcessor
+        {
+            private string _baseURL;
+            public string BaseURL { get { return _baseURL; } set { _baseURL = value; } }
+            public CarDetail GetDetail(string url, string originalID) { CarDetail cd = new CarDetail(); cd.Contact = "fetched"; return cd; }
+            public void GetList(object param) { }
+            public int Test(string url) { return 0; }
+        }
+
+        private static object F(object o, string name)
+        {
+            return typeof(MainFrm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        private static void Set(object o, string name, object value)
+        {
+            typeof(MainFrm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
+        }
+
+        private static void Call(MainFrm frm, string handler, EventArgs e)
+        {
+            typeof(MainFrm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { null, e });
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.True(done());
+        }
+
+        /// <summary>
+        /// Runs the job on a worker thread, as a query's thread calls the window.
+        /// </summary>
+        private static void OnWorker(ThreadStart job)
+        {
+            Thread t = new Thread(job);
+            t.Start();
+            Pump(delegate { return !t.IsAlive; });
+        }
+
+        /// <summary>
+        /// Runs a handler that asks for confirmation, and answers Yes.
+        /// </summary>
+        private static void AnswerYes(MainFrm frm, string handler)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                    foreach (Control c in f.Controls)
+                        if (c is Button && ((Button)c).DialogResult == DialogResult.Yes)
+                        {
+                            timer.Stop();
+                            ((Button)c).PerformClick();
+                            return;
+                        }
+            };
+            timer.Start();
+            Call(frm, handler, EventArgs.Empty);
+            timer.Dispose();
+        }
+
+        private static CarListItem Car(Query q, string originalID, long dateAdded, bool hidden)
+        {
+            CarListItem cli = new CarListItem();
+            cli.CarListItemID = "t" + originalID;
+            cli.OriginalID = originalID;
+            cli.Make = "VW Golf";
+            cli.Price = "4.500";
+            cli.Description = "Diesel";
+            cli.DetailLink = SiteUrl + "detail/" + originalID;
+            cli.PictureLink = SiteUrl + originalID + ".jpg";
+            cli.DateAdded = dateAdded;
+            cli.QueryID = q.QueryID;
+            cli.Hidden = hidden;
+            return cli;
+        }
+
+        private static MainFrm Open(out QueryGroup qg)
+        {
+            List<AssemblyModule> modules = (List<AssemblyModule>)typeof(MainFrm).GetField("_modules", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            if (modules.Find(delegate(AssemblyModule m) { return m.Name == "fakesite_example"; }) == null)
+            {
+                AssemblyModule fake = new AssemblyModule();
+                fake.Name = "fakesite_example";
+                fake.Module = new FakeSite();
+                modules.Add(fake);
+            }
+            if (AppSettings.AppConnection != null)
+                AppSettings.AppConnection.Dispose();
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Data.mdb"));
+            DataUtil.OpenAppConnection();
+
+            qg = new QueryGroup();
+            qg.SearchCriteria = "Golf";
+            qg.Category = "Car";
+            qg.QueryGroupID = DataUtil.InsertQueryGroup(qg);
+            Query[] q = new Query[2];
+            for (int i = 0; i < 2; i++)
+            {
+                q[i] = new Query(SiteUrl + "list?site=" + (i + 1), null);
+                q[i].QueryGroupID = qg.QueryGroupID;
+                q[i].SiteID = i + 1;
+                q[i].Category = "Car";
+                q[i].SearchCriteria = "site " + (i + 1);
+                q[i].QueryID = DataUtil.InsertQuery(q[i]);
+            }
+            int a1 = DataUtil.InsertVehicle(Car(q[0], "a1", 3, false), 1);
+            DataUtil.InsertVehicle(Car(q[0], "a2", 1, true), 1);
+            DataUtil.InsertVehicle(Car(q[1], "b1", 2, false), 1);
+            int section = DataUtil.InsertVehicleDetailSection(DataUtil.InsertVehicleDetail(a1, "Dealer X"), "Engine");
+            DataUtil.InsertVehicleDetailSectionDetail(section, 1, "Power", "100 kW");
+
+            LicenseData license = new LicenseData();
+            license.User = new UserData();
+            license.User.Name = "tester";
+            MainFrm frm = new MainFrm(license);
+            frm.Show();
+            Pump(delegate { return F(frm, "detailThread") == null; });
+            AppSettings.SoundPath = String.Empty;
+            qg = ((List<QueryGroup>)F(frm, "qgList"))[0];
+            return frm;
+        }
+
+        private static void Close(MainFrm frm, QueryGroup qg)
+        {
+            foreach (Query q in qg.QueryList)
+                q.Stop();
+            frm.Dispose();
+        }
+
+        private static DataRow[] Cars(MainFrm frm, string filter)
+        {
+            return ((DataSet)F(frm, "ds")).Tables["Cars"].Select(filter);
+        }
+
+        private static int VisibleRows(MainFrm frm)
+        {
+            int visible = 0;
+            foreach (DataGridViewRow row in ((DataGridView)F(frm, "dataGridView1")).Rows)
+                if (row.Visible) visible++;
+            return visible;
+        }
+
+        [Fact]
+        public void GetModuleLoadsTheSiteModuleOnce()
+        {
+            IProcessor module = (IProcessor)MainFrm.GetModule("http://www.autolist.example/list?make=vw");
+
+            Assert.Same(module, MainFrm.GetModule("http://www.autolist.example/detail/7"));
+            Assert.Equal("http://www.autolist.example", module.BaseURL);
+            Assert.Null(MainFrm.GetModule("http://www.nosite.example/"));
+        }
+
+        [Fact]
+        public void LoadShowsSavedGroupsAndCars()
+        {
+            QueryGroup qg;
+            MainFrm frm = Open(out qg);
+            TreeGridView tgv = (TreeGridView)F(frm, "tgvSearch");
+
+            Assert.Equal(1, tgv.Nodes.Count);
+            Assert.Equal("Golf", tgv.Nodes[0].Cells[8].Value);
+            // Hidden cars are not counted.
+            Assert.Equal("0/2", tgv.Nodes[0].Cells[2].Value);
+            Assert.Equal("0/1", tgv.Nodes[0].Nodes[0].Cells[2].Value);
+            Assert.Equal("0/1", tgv.Nodes[0].Nodes[1].Cells[2].Value);
+            Assert.Equal(3, Cars(frm, "").Length);
+            Assert.Equal(2, VisibleRows(frm));
+            Assert.Same(F(frm, "tpResults"), ((TabControl)F(frm, "tcMain")).SelectedTab);
+            // The saved queries run.
+            Assert.Equal(QueryState.Working, qg.State);
+            Close(frm, qg);
+        }
+
+        [Fact]
+        public void AddCarFromWorkerStoresCountsAndAlerts()
+        {
+            QueryGroup qg;
+            MainFrm frm = Open(out qg);
+            Query q2 = qg.QueryList[1];
+            AppSettings.BringToFront = false;
+            frm.WindowState = FormWindowState.Minimized;
+            CarList cl = new CarList();
+            cl.Add(Car(q2, "b1", 2, false));
+            cl.Add(Car(q2, "n1", DateTime.Now.Ticks, false));
+            cl[1].IsNew = true;
+
+            OnWorker(delegate { q2.AddCar(cl); });
+
+            // b1 is stored already: it keeps its id and is neither stored nor shown twice.
+            Assert.Equal(DataUtil.GetVehicleID(q2.QueryID, "b1").ToString(), cl[0].CarListItemID);
+            Assert.Equal(DataUtil.GetVehicleID(q2.QueryID, "n1").ToString(), cl[1].CarListItemID);
+            Assert.Equal(2, DataUtil1.GetVehiclesByQueryID(q2.QueryID, "").Count);
+            Assert.Equal(2, Cars(frm, "QueryID = " + q2.QueryID).Length);
+            Assert.Equal(4500, Cars(frm, "OriginalCarID = 'n1'")[0]["Pr"]);
+            Assert.True(((System.Windows.Forms.Timer)F(frm, "tmNotify")).Enabled);
+            Assert.Equal(new List<string> { "b1", "n1" }, frm.GetCarIDList(q2.QueryID));
+
+            frm.WindowState = FormWindowState.Normal;
+            OnWorker(delegate { q2.Done(1); });
+            Pump(delegate { return F(frm, "detailThread") == null; });
+
+            TreeGridView tgv = (TreeGridView)F(frm, "tgvSearch");
+            Assert.Equal("1/2", tgv.Nodes[0].Nodes[1].Cells[2].Value);
+            Assert.Equal("1 new items found", ((Label)F(frm, "lblStatus")).Text);
+            Close(frm, qg);
+        }
+
+        [Fact]
+        public void DetailFromDatabaseIsShownFromItsTemplate()
+        {
+            QueryGroup qg;
+            MainFrm frm = Open(out qg);
+            DataRow a1 = Cars(frm, "OriginalCarID = 'a1'")[0];
+            a1["FullDescription"] = String.Empty;
+
+            Call(frm, "dataGridView1_CellClick", new DataGridViewCellEventArgs(0, 0));
+
+            Assert.Contains("100 kW", a1["FullDescription"].ToString());
+            Assert.Equal("Dealer X", a1["Contact"]);
+            // Shown from the database: nothing fetched, nothing stored again.
+            Assert.Null(F(frm, "detailThread"));
+            Assert.Single(DataUtil1.GetVehicleDetailsByVehicleID(int.Parse(a1["CarID"].ToString())));
+            Close(frm, qg);
+        }
+
+        [Fact]
+        public void FilterShowAllClearAndDelete()
+        {
+            QueryGroup qg;
+            MainFrm frm = Open(out qg);
+            Query q1 = qg.QueryList[0], q2 = qg.QueryList[1];
+            TreeGridView tgv = (TreeGridView)F(frm, "tgvSearch");
+            BindingSource bs = (BindingSource)F(frm, "bs");
+
+            tgv.Nodes[0].Nodes[0].Cells[1].Value = true;
+            Call(frm, "btnFilter_Click", EventArgs.Empty);
+            Assert.Equal("(QueryID = " + q1.QueryID + ")", bs.Filter);
+            Assert.Equal(1, VisibleRows(frm));
+
+            Call(frm, "lnkQuerShowAll_LinkClicked", null);
+            Assert.True(String.IsNullOrEmpty(bs.Filter));
+            Assert.Equal(2, VisibleRows(frm));
+
+            Set(frm, "_clickedQuery", q2);
+            AnswerYes(frm, "cmsQuery_miClear_Click");
+            Assert.True((bool)Cars(frm, "OriginalCarID = 'b1'")[0]["Hidden"]);
+            Assert.True(DataUtil1.GetVehiclesByQueryID(q2.QueryID, "")[0].Hidden);
+            Assert.Equal("0/0", tgv.Nodes[0].Nodes[1].Cells[2].Value);
+            Assert.Equal(1, VisibleRows(frm));
+
+            tgv.Nodes[0].Cells[1].Value = true;
+            AnswerYes(frm, "btnDelete_Click");
+            Assert.Equal(0, tgv.Nodes.Count);
+            Assert.Empty((List<QueryGroup>)F(frm, "qgList"));
+            Assert.Empty(Cars(frm, ""));
+            Assert.Same(F(frm, "tpSearch"), ((TabControl)F(frm, "tcMain")).SelectedTab);
+            Pump(delegate { return DataUtil1.GetQueryGroups().Count == 0; });
+            Assert.Equal(-1, DataUtil.GetVehicleID(q1.QueryID, "a1"));
+            frm.Dispose();
+        }
+
+        [Fact]
+        public void PriorityFromTheMenuReachesQueryAndDatabase()
+        {
+            QueryGroup qg;
+            MainFrm frm = Open(out qg);
+            Query q1 = qg.QueryList[0];
+
+            Set(frm, "_clickedQueryGroup", qg);
+            Call(frm, "cmsQuery_miPriority_miLow_Click", EventArgs.Empty);
+            Assert.Equal(AppSettings.QueryLowPriority * 1000, qg.QueryList[1].Interval);
+            Assert.Equal(QueryPriority.Low, DataUtil1.GetQueryGroups()[0].Priority);
+
+            Set(frm, "_clickedQueryGroup", null);
+            Set(frm, "_clickedQuery", q1);
+            Call(frm, "cmsQuery_miPriority_miHigh_Click", EventArgs.Empty);
+            List<Query> saved = DataUtil1.GetQueriesByQueryGroupID(qg.QueryGroupID);
+            Assert.Equal(QueryPriority.High, saved[0].Priority);
+            Assert.Equal(QueryPriority.Low, saved[1].Priority);
+            Assert.Equal(QueryPriority.Low, DataUtil1.GetQueryGroups()[0].Priority);
+            Close(frm, qg);
+        }
+
+        [Fact]
+        public void StateIconsFollowTheQueries()
+        {
+            QueryGroup qg;
+            MainFrm frm = Open(out qg);
+            Query q1 = qg.QueryList[0], q2 = qg.QueryList[1];
+            TreeGridNode group = ((TreeGridView)F(frm, "tgvSearch")).Nodes[0];
+            ImageList icons = (ImageList)F(frm, "searchIconList");
+            icons.Images.Clear();
+            foreach (string name in new string[] { "download.gif", "loop.gif", "bstop.gif" })
+            {
+                Bitmap bm = new Bitmap(16, 16);
+                Graphics.FromImage(bm).Clear(name == "download.gif" ? Color.Green : name == "loop.gif" ? Color.Blue : Color.Red);
+                icons.Images.Add(name, bm);
+            }
+            Func<DataGridViewRow, Color> icon = delegate(DataGridViewRow row) { return ((Bitmap)row.Cells[3].Value).GetPixel(8, 8); };
+
+            // The group stops only when all of its queries have stopped.
+            OnWorker(delegate { q1.Stop(); });
+            Assert.Equal(Color.Red.ToArgb(), icon(group.Nodes[0]).ToArgb());
+            Assert.Equal(QueryState.Working, qg.State);
+            OnWorker(delegate { q2.Stop(); });
+            Assert.Equal(Color.Red.ToArgb(), icon(group).ToArgb());
+
+            OnWorker(delegate { q1.Start(); });
+            Assert.Equal(Color.Blue.ToArgb(), icon(group).ToArgb());
+            OnWorker(delegate { q1.Done(0); });
+            Assert.Equal(Color.Green.ToArgb(), icon(group.Nodes[0]).ToArgb());
+            Assert.Equal(Color.Green.ToArgb(), icon(group).ToArgb());
+            Close(frm, qg);
+        }
+    }
+}
