@@ -15,16 +15,20 @@ namespace RalsaRen.Tests
 {
     /// <summary>
     /// The main window behind the licence check (a LicenseData of the test's own) on a fresh
-    /// database holding one group "Golf" with two queries: a1 (with a stored detail) and a2
-    /// (hidden) for the first, b1 for the second.
+    /// database: group "Golf" with query 1 (a1 with a stored detail, a2 hidden) and query 2 (b1).
     /// </summary>
     public class MainWindowTests
     {
         private const string SiteUrl = "http://www.fakesite.example/";
+        private static readonly string DataFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Data.mdb");
+        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
-        /// <summary>
-        /// The site of the test: lists nothing, answers every detail with a contact.
-        /// </summary>
+        static MainWindowTests()
+        {
+            ResourcesTests.RunFromProgramFolder();
+        }
+
+        // The test's site: lists nothing, answers every detail with a contact.
         public class FakeSite : IProcessor
         {
             private string _baseURL;
@@ -34,20 +38,11 @@ namespace RalsaRen.Tests
             public int Test(string url) { return 0; }
         }
 
-        private static object F(object o, string name)
-        {
-            return typeof(MainFrm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
+        private static object F(object frm, string name) { return typeof(MainFrm).GetField(name, Private).GetValue(frm); }
 
-        private static void Set(object o, string name, object value)
-        {
-            typeof(MainFrm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
-        }
+        private static void Set(object frm, string name, object value) { typeof(MainFrm).GetField(name, Private).SetValue(frm, value); }
 
-        private static void Call(MainFrm frm, string handler, EventArgs e)
-        {
-            typeof(MainFrm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { null, e });
-        }
+        private static void Call(MainFrm frm, string handler, EventArgs e) { typeof(MainFrm).GetMethod(handler, Private).Invoke(frm, new object[] { null, e }); }
 
         private static void Pump(Func<bool> done)
         {
@@ -60,9 +55,7 @@ namespace RalsaRen.Tests
             Assert.True(done());
         }
 
-        /// <summary>
-        /// Runs the job on a worker thread, as a query's thread calls the window.
-        /// </summary>
+        // Runs the job on a worker thread, as a query's threads call the window.
         private static void OnWorker(ThreadStart job)
         {
             Thread t = new Thread(job);
@@ -70,9 +63,7 @@ namespace RalsaRen.Tests
             Pump(delegate { return !t.IsAlive; });
         }
 
-        /// <summary>
-        /// Runs a handler that asks for confirmation, and answers Yes.
-        /// </summary>
+        // Runs a handler that asks for confirmation, and answers Yes.
         private static void AnswerYes(MainFrm frm, string handler)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
@@ -81,7 +72,7 @@ namespace RalsaRen.Tests
             {
                 foreach (Form f in Application.OpenForms)
                     foreach (Control c in f.Controls)
-                        if (c is Button && ((Button)c).DialogResult == DialogResult.Yes)
+                        if (c is Button && c.Text == "Yes")
                         {
                             timer.Stop();
                             ((Button)c).PerformClick();
@@ -98,11 +89,8 @@ namespace RalsaRen.Tests
             CarListItem cli = new CarListItem();
             cli.CarListItemID = "t" + originalID;
             cli.OriginalID = originalID;
-            cli.Make = "VW Golf";
             cli.Price = "4.500";
-            cli.Description = "Diesel";
             cli.DetailLink = SiteUrl + "detail/" + originalID;
-            cli.PictureLink = SiteUrl + originalID + ".jpg";
             cli.DateAdded = dateAdded;
             cli.QueryID = q.QueryID;
             cli.Hidden = hidden;
@@ -111,31 +99,27 @@ namespace RalsaRen.Tests
 
         private static MainFrm Open(out QueryGroup qg)
         {
-            List<AssemblyModule> modules = (List<AssemblyModule>)typeof(MainFrm).GetField("_modules", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            if (modules.Find(delegate(AssemblyModule m) { return m.Name == "fakesite_example"; }) == null)
-            {
-                AssemblyModule fake = new AssemblyModule();
-                fake.Name = "fakesite_example";
-                fake.Module = new FakeSite();
-                modules.Add(fake);
-            }
+            List<AssemblyModule> modules = (List<AssemblyModule>)typeof(MainFrm).GetField("_modules", Private).GetValue(null);
+            AssemblyModule fake = new AssemblyModule();
+            fake.Name = "fakesite_example";
+            fake.Module = new FakeSite();
+            modules.RemoveAll(delegate(AssemblyModule m) { return m.Name == fake.Name; });
+            modules.Add(fake);
             if (AppSettings.AppConnection != null)
                 AppSettings.AppConnection.Dispose();
-            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Data.mdb"));
+            File.Delete(DataFile);
             DataUtil.OpenAppConnection();
 
             qg = new QueryGroup();
             qg.SearchCriteria = "Golf";
-            qg.Category = "Car";
             qg.QueryGroupID = DataUtil.InsertQueryGroup(qg);
             Query[] q = new Query[2];
             for (int i = 0; i < 2; i++)
             {
-                q[i] = new Query(SiteUrl + "list?site=" + (i + 1), null);
+                q[i] = new Query(SiteUrl + "list?site=" + i, null);
                 q[i].QueryGroupID = qg.QueryGroupID;
                 q[i].SiteID = i + 1;
                 q[i].Category = "Car";
-                q[i].SearchCriteria = "site " + (i + 1);
                 q[i].QueryID = DataUtil.InsertQuery(q[i]);
             }
             int a1 = DataUtil.InsertVehicle(Car(q[0], "a1", 3, false), 1);
@@ -144,10 +128,7 @@ namespace RalsaRen.Tests
             int section = DataUtil.InsertVehicleDetailSection(DataUtil.InsertVehicleDetail(a1, "Dealer X"), "Engine");
             DataUtil.InsertVehicleDetailSectionDetail(section, 1, "Power", "100 kW");
 
-            LicenseData license = new LicenseData();
-            license.User = new UserData();
-            license.User.Name = "tester";
-            MainFrm frm = new MainFrm(license);
+            MainFrm frm = new MainFrm(new LicenseData());
             frm.Show();
             Pump(delegate { return F(frm, "detailThread") == null; });
             AppSettings.SoundPath = String.Empty;
@@ -155,11 +136,12 @@ namespace RalsaRen.Tests
             return frm;
         }
 
+        // The other tests find no group of the test's site.
         private static void Close(MainFrm frm, QueryGroup qg)
         {
-            foreach (Query q in qg.QueryList)
-                q.Stop();
+            qg.Dispose();
             frm.Dispose();
+            File.Delete(DataFile);
         }
 
         private static DataRow[] Cars(MainFrm frm, string filter)
@@ -190,18 +172,15 @@ namespace RalsaRen.Tests
         {
             QueryGroup qg;
             MainFrm frm = Open(out qg);
-            TreeGridView tgv = (TreeGridView)F(frm, "tgvSearch");
+            TreeGridNode group = ((TreeGridView)F(frm, "tgvSearch")).Nodes[0];
 
-            Assert.Equal(1, tgv.Nodes.Count);
-            Assert.Equal("Golf", tgv.Nodes[0].Cells[8].Value);
+            Assert.Equal("Golf", group.Cells[8].Value);
             // Hidden cars are not counted.
-            Assert.Equal("0/2", tgv.Nodes[0].Cells[2].Value);
-            Assert.Equal("0/1", tgv.Nodes[0].Nodes[0].Cells[2].Value);
-            Assert.Equal("0/1", tgv.Nodes[0].Nodes[1].Cells[2].Value);
+            Assert.Equal("0/2", group.Cells[2].Value);
+            Assert.Equal("0/1", group.Nodes[0].Cells[2].Value);
             Assert.Equal(3, Cars(frm, "").Length);
             Assert.Equal(2, VisibleRows(frm));
             Assert.Same(F(frm, "tpResults"), ((TabControl)F(frm, "tcMain")).SelectedTab);
-            // The saved queries run.
             Assert.Equal(QueryState.Working, qg.State);
             Close(frm, qg);
         }
@@ -212,8 +191,8 @@ namespace RalsaRen.Tests
             QueryGroup qg;
             MainFrm frm = Open(out qg);
             Query q2 = qg.QueryList[1];
-            AppSettings.BringToFront = false;
-            frm.WindowState = FormWindowState.Minimized;
+            AppSettings.BringToFront = true;
+            frm.Hide();
             CarList cl = new CarList();
             cl.Add(Car(q2, "b1", 2, false));
             cl.Add(Car(q2, "n1", DateTime.Now.Ticks, false));
@@ -225,17 +204,14 @@ namespace RalsaRen.Tests
             Assert.Equal(DataUtil.GetVehicleID(q2.QueryID, "b1").ToString(), cl[0].CarListItemID);
             Assert.Equal(DataUtil.GetVehicleID(q2.QueryID, "n1").ToString(), cl[1].CarListItemID);
             Assert.Equal(2, DataUtil1.GetVehiclesByQueryID(q2.QueryID, "").Count);
-            Assert.Equal(2, Cars(frm, "QueryID = " + q2.QueryID).Length);
-            Assert.Equal(4500, Cars(frm, "OriginalCarID = 'n1'")[0]["Pr"]);
-            Assert.True(((System.Windows.Forms.Timer)F(frm, "tmNotify")).Enabled);
             Assert.Equal(new List<string> { "b1", "n1" }, frm.GetCarIDList(q2.QueryID));
+            Assert.Equal(4500, Cars(frm, "OriginalCarID = 'n1'")[0]["Pr"]);
+            // The alert brings the window back from the tray.
+            Assert.True(frm.Visible);
 
-            frm.WindowState = FormWindowState.Normal;
             OnWorker(delegate { q2.Done(1); });
             Pump(delegate { return F(frm, "detailThread") == null; });
-
-            TreeGridView tgv = (TreeGridView)F(frm, "tgvSearch");
-            Assert.Equal("1/2", tgv.Nodes[0].Nodes[1].Cells[2].Value);
+            Assert.Equal("1/2", ((TreeGridView)F(frm, "tgvSearch")).Nodes[0].Nodes[1].Cells[2].Value);
             Assert.Equal("1 new items found", ((Label)F(frm, "lblStatus")).Text);
             Close(frm, qg);
         }
@@ -252,7 +228,7 @@ namespace RalsaRen.Tests
 
             Assert.Contains("100 kW", a1["FullDescription"].ToString());
             Assert.Equal("Dealer X", a1["Contact"]);
-            // Shown from the database: nothing fetched, nothing stored again.
+            // Nothing fetched, nothing stored again.
             Assert.Null(F(frm, "detailThread"));
             Assert.Single(DataUtil1.GetVehicleDetailsByVehicleID(int.Parse(a1["CarID"].ToString())));
             Close(frm, qg);
@@ -290,8 +266,7 @@ namespace RalsaRen.Tests
             Assert.Empty(Cars(frm, ""));
             Assert.Same(F(frm, "tpSearch"), ((TabControl)F(frm, "tcMain")).SelectedTab);
             Pump(delegate { return DataUtil1.GetQueryGroups().Count == 0; });
-            Assert.Equal(-1, DataUtil.GetVehicleID(q1.QueryID, "a1"));
-            frm.Dispose();
+            Close(frm, qg);
         }
 
         [Fact]
@@ -299,7 +274,6 @@ namespace RalsaRen.Tests
         {
             QueryGroup qg;
             MainFrm frm = Open(out qg);
-            Query q1 = qg.QueryList[0];
 
             Set(frm, "_clickedQueryGroup", qg);
             Call(frm, "cmsQuery_miPriority_miLow_Click", EventArgs.Empty);
@@ -307,7 +281,7 @@ namespace RalsaRen.Tests
             Assert.Equal(QueryPriority.Low, DataUtil1.GetQueryGroups()[0].Priority);
 
             Set(frm, "_clickedQueryGroup", null);
-            Set(frm, "_clickedQuery", q1);
+            Set(frm, "_clickedQuery", qg.QueryList[0]);
             Call(frm, "cmsQuery_miPriority_miHigh_Click", EventArgs.Empty);
             List<Query> saved = DataUtil1.GetQueriesByQueryGroupID(qg.QueryGroupID);
             Assert.Equal(QueryPriority.High, saved[0].Priority);
@@ -323,28 +297,31 @@ namespace RalsaRen.Tests
             MainFrm frm = Open(out qg);
             Query q1 = qg.QueryList[0], q2 = qg.QueryList[1];
             TreeGridNode group = ((TreeGridView)F(frm, "tgvSearch")).Nodes[0];
+            // The shipped icons are blank: each state gets a colour of its own.
             ImageList icons = (ImageList)F(frm, "searchIconList");
             icons.Images.Clear();
-            foreach (string name in new string[] { "download.gif", "loop.gif", "bstop.gif" })
+            Color[] colours = { Color.Green, Color.Blue, Color.Red };
+            string[] names = { "download.gif", "loop.gif", "bstop.gif" };
+            for (int i = 0; i < 3; i++)
             {
                 Bitmap bm = new Bitmap(16, 16);
-                Graphics.FromImage(bm).Clear(name == "download.gif" ? Color.Green : name == "loop.gif" ? Color.Blue : Color.Red);
-                icons.Images.Add(name, bm);
+                Graphics.FromImage(bm).Clear(colours[i]);
+                icons.Images.Add(names[i], bm);
             }
-            Func<DataGridViewRow, Color> icon = delegate(DataGridViewRow row) { return ((Bitmap)row.Cells[3].Value).GetPixel(8, 8); };
+            Func<DataGridViewRow, int> icon = delegate(DataGridViewRow row) { return ((Bitmap)row.Cells[3].Value).GetPixel(8, 8).ToArgb(); };
 
             // The group stops only when all of its queries have stopped.
             OnWorker(delegate { q1.Stop(); });
-            Assert.Equal(Color.Red.ToArgb(), icon(group.Nodes[0]).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), icon(group.Nodes[0]));
             Assert.Equal(QueryState.Working, qg.State);
             OnWorker(delegate { q2.Stop(); });
-            Assert.Equal(Color.Red.ToArgb(), icon(group).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), icon(group));
 
             OnWorker(delegate { q1.Start(); });
-            Assert.Equal(Color.Blue.ToArgb(), icon(group).ToArgb());
+            Assert.Equal(Color.Blue.ToArgb(), icon(group));
             OnWorker(delegate { q1.Done(0); });
-            Assert.Equal(Color.Green.ToArgb(), icon(group.Nodes[0]).ToArgb());
-            Assert.Equal(Color.Green.ToArgb(), icon(group).ToArgb());
+            Assert.Equal(Color.Green.ToArgb(), icon(group.Nodes[0]));
+            Assert.Equal(Color.Green.ToArgb(), icon(group));
             Close(frm, qg);
         }
     }

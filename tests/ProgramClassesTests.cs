@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -34,8 +35,10 @@ namespace RalsaRen.Tests
                 mainWindow.Show();
                 mainWindow.Hide();
 
-                // A second launch of the program sees the first, signals it and ends without a window.
-                Process second = Process.Start(new ProcessStartInfo("mono", "\"" + typeof(SingleProgramInstance).Assembly.Location + "\"") { UseShellExecute = false });
+                // A second launch of the program (from the output folder: xunit runs a shadow copy)
+                // sees the first, signals it and ends without a window.
+                string program = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RalsaRen.exe");
+                Process second = Process.Start(new ProcessStartInfo("mono", "\"" + program + "\"") { UseShellExecute = false });
                 bool ended = second.WaitForExit(60000);
                 if (!ended)
                     second.Kill();

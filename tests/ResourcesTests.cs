@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
@@ -27,6 +28,11 @@ namespace RalsaRen.Tests
         /// </summary>
         private static readonly string[] Languages = { "en-GB", "de-DE", "fr-FR", "ro-RO" };
 
+        /// <summary>
+        /// Pictures that do not load, and errors the windows raise while they load.
+        /// </summary>
+        private readonly List<string> _errors = new List<string>();
+
         [DllImport("__Internal")]
         private static extern int mono_runtime_set_main_args(int argc, string[] argv);
 
@@ -47,19 +53,22 @@ namespace RalsaRen.Tests
         }
 
         /// <summary>
-        /// Every picture box shows a file that loads; an ASPictureBox also the hover picture it
-        /// swaps to.
+        /// Lists the pictures that do not load: of every picture box, and of every ASPictureBox
+        /// also the hover picture it swaps to.
         /// </summary>
-        private static void AssertPictures(Control parent)
+        private void FindMissingPictures(Control parent)
         {
             foreach (Control c in parent.Controls)
             {
                 PictureBox pb = c as PictureBox;
-                if (pb != null && pb.ImageLocation != null)
+                ASPictureBox asp = c as ASPictureBox;
+                try
                 {
-                    using (Image.FromFile(pb.ImageLocation)) { }
-                    ASPictureBox asp = pb as ASPictureBox;
-                    if (asp != null)
+                    if (pb != null && pb.ImageLocation != null)
+                    {
+                        using (Image.FromFile(pb.ImageLocation)) { }
+                    }
+                    if (asp != null && asp.ImageLocation != null)
                     {
                         bool selected = asp.Selected;
                         asp.Selected = true;
@@ -68,29 +77,38 @@ namespace RalsaRen.Tests
                         asp.Selected = selected;
                     }
                 }
-                AssertPictures(c);
+                catch (FileNotFoundException e)
+                {
+                    _errors.Add(e.Message);
+                }
+                FindMissingPictures(c);
             }
         }
 
         /// <summary>
-        /// Runs a job on the program's settings.xml and cultures and puts both back afterwards.
+        /// Runs a job on the program's settings.xml and cultures and puts both back afterwards. An
+        /// error in a window's Load (Mono would close every window) is recorded instead.
         /// </summary>
-        private static void WithSettings(Action<string> job)
+        private void WithSettings(Action<string> job)
         {
             RunFromProgramFolder();
             string settings = PathUtil.GetRealPath("settings.xml");
             string saved = File.ReadAllText(settings);
             CultureInfo culture = Thread.CurrentThread.CurrentCulture, uiCulture = Thread.CurrentThread.CurrentUICulture;
+            ThreadExceptionEventHandler onError = delegate(object sender, ThreadExceptionEventArgs e) { _errors.Add(e.Exception.Message); };
+            Application.ThreadException += onError;
             try
             {
                 job(settings);
             }
             finally
             {
+                Application.ThreadException -= onError;
                 File.WriteAllText(settings, saved);
                 Thread.CurrentThread.CurrentCulture = culture;
                 Thread.CurrentThread.CurrentUICulture = uiCulture;
             }
+            Assert.Empty(_errors);
         }
 
         private static string Setting(string settings, string key)
@@ -121,7 +139,7 @@ namespace RalsaRen.Tests
 
                         Assert.Equal(userName[i], Find<Label>(dlg, "lblUserName").Text);
                         Assert.Contains(Path.DirectorySeparatorChar + Languages[i] + Path.DirectorySeparatorChar, Find<PictureBox>(dlg, "pbOK").ImageLocation);
-                        AssertPictures(dlg);
+                        FindMissingPictures(dlg);
                         Assert.Equal(Languages[i], Setting(settings, "language"));
                         // Each language holds every key itself (English is the neutral set).
                         ResourceSet own = rm.GetResourceSet(new CultureInfo(Languages[i]), true, false) ?? neutral;
@@ -155,7 +173,7 @@ namespace RalsaRen.Tests
 
                         Assert.Equal(advancedSearch[i], Find<LinkLabel>(frm, "lnkAdvSearch").Text);
                         Assert.NotNull(Find<PictureBox>(frm, "pbHeaderCenter").BackgroundImage);
-                        AssertPictures(frm);
+                        FindMissingPictures(frm);
                         // The settings the main window takes over from settings.xml.
                         Assert.Equal(int.Parse(Setting(settings, "low_priority")), AppSettings.QueryLowPriority);
                     }

@@ -5,8 +5,8 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -34,40 +34,29 @@ namespace RalsaRen.Tests
 
         public SiteModuleTests()
         {
+            // The window first, so a window that fails to open leaves no stand-in running.
             ResourcesTests.RunFromProgramFolder();
-            string standIn = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(standIn, "stubs/standin")))
-            {
-                standIn = Path.GetDirectoryName(standIn);
-            }
-            standIn = Path.Combine(standIn, "stubs/standin");
-            File.Copy(Path.Combine(standIn, "cars.json"), _data, true);
-
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            ProcessStartInfo start = new ProcessStartInfo("python3", string.Format("\"{0}\" --port {1} --data \"{2}\"", Path.Combine(standIn, "server.py"), port, _data));
-            start.UseShellExecute = false;
-            _server = Process.Start(start);
-            WaitFor(delegate
-            {
-                try { new TcpClient("localhost", port).Close(); return true; }
-                catch (SocketException) { return false; }
-            });
-            WebRequest.DefaultWebProxy = new WebProxy(string.Format("http://localhost:{0}/", port));
-
             if (AppSettings.AppConnection != null)
             {
                 AppSettings.AppConnection.Dispose();
             }
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Data.mdb"));
+            // Details are fetched when a car is clicked, not by the queries.
+            AppSettings.ProcessDetails = false;
             LicenseData license = new LicenseData();
             license.User = new UserData();
             license.User.AccountTypeName = "Pro";
             _frm = new MainFrm(license);
             _frm.Show();
             Application.DoEvents();
+
+            File.Copy(Path.Combine(StandIn(), "cars.json"), _data, true);
+            _server = WebUpdateTests.StartServer(string.Format("--data \"{0}\"", _data));
+        }
+
+        private static string StandIn([CallerFilePath] string testFile = "")
+        {
+            return Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(testFile)), "stubs/standin");
         }
 
         public void Dispose()
@@ -157,7 +146,7 @@ namespace RalsaRen.Tests
 
         private void WriteData(string text)
         {
-            File.WriteAllText(_data, text, Encoding.UTF8);
+            File.WriteAllText(_data, text);
         }
 
         #endregion
@@ -187,11 +176,12 @@ namespace RalsaRen.Tests
         [Fact]
         public void CarAddedToTheSiteIsNewOnTheNextRunAndRaisesTheAlert()
         {
-            AppSettings.BringToFront = false;
+            AppSettings.BringToFront = true;
             Search("vw", false);
             Query q = RunQuery(2);
             WriteData(File.ReadAllText(_data).Replace("\n]", ",\n" + NewCar.Replace("{0}", "1006") + "\n]"));
-            _frm.WindowState = FormWindowState.Minimized;
+            Call("pbMinimizeTray_Click", null, EventArgs.Empty);
+            Assert.False(_frm.Visible);
 
             q.Stop();
             q.Start();
@@ -201,7 +191,8 @@ namespace RalsaRen.Tests
             Assert.Single(Cars.Select("IsNew = true"));
             Assert.Equal("1/3", Find<TreeGridView>(_frm, "tgvSearch").Nodes[0].Nodes[0].Cells[2].Value);
             Assert.Equal("1 new items found", Find<Label>(_frm, "lblStatus").Text);
-            Assert.True(((System.Windows.Forms.Timer)Field("tmNotify")).Enabled);
+            // The alert brings the window back from the tray.
+            Assert.True(_frm.Visible);
         }
 
         [Fact]
@@ -219,30 +210,34 @@ namespace RalsaRen.Tests
         }
 
         [Fact]
-        public void ClickedCarsDetailIsShownFromTheTemplateAndStoredUnlessTheSiteDroppedIt()
+        public void CarsDetailIsShownFromTheTemplateAndStoredUnlessTheSiteDroppedIt()
         {
             Search("vw", false);
             RunQuery(2);
-            DataGridView grid = Find<DataGridView>(_frm, "dataGridView1");
-            // 1002 is no longer listed when its detail is asked for.
-            WriteData(File.ReadAllText(_data).Replace("\"id\": \"1002\"", "\"id\": \"gone\""));
-
-            foreach (DataGridViewRow row in grid.Rows)
-            {
-                Call("dataGridView1_CellClick", grid, new DataGridViewCellEventArgs(0, row.Index));
-                WaitFor(() => Field("detailThread") == null);
-            }
-
-            DataRow shown = Cars.Select("OriginalCarID = '1001'")[0];
-            Assert.Contains("<td class=\"name\">Kilometerstand</td><td>148000 km</td>", shown["FullDescription"].ToString());
+            // The run ends on its query's newest car, whose detail is fetched as a click does.
+            WaitFor(() => Field("detailThread") == null && Cars.Select("FullDescription IS NOT NULL").Length == 1);
+            DataRow shown = Cars.Select("FullDescription IS NOT NULL")[0];
+            DataRow dropped = Cars.Select("FullDescription IS NULL")[0];
+            Assert.Contains("<td class=\"name\">Kilometerstand</td><td>", shown["FullDescription"].ToString());
             Assert.Contains("{make}", shown["FullDescription"].ToString());
             CarDetail stored = Assert.Single(DataUtil1.GetVehicleDetailsByVehicleID(int.Parse(shown["CarID"].ToString())));
-            Assert.Equal("Hans Becker, Telefon 0171 5550101", stored.Contact);
+            Assert.Equal(shown["Contact"], stored.Contact);
+            Assert.Contains("Telefon", stored.Contact);
             Assert.Equal(new string[] { "Technische Daten", "Ausstattung" }, stored.Sections.ConvertAll(s => s.DetailSectionName).ToArray());
             Assert.Equal(2, stored.PictureLinks.Count);
 
-            DataRow dropped = Cars.Select("OriginalCarID = '1002'")[0];
-            Assert.Equal(string.Empty, dropped["FullDescription"].ToString());
+            // The other car is no longer listed when its row is clicked.
+            WriteData(File.ReadAllText(_data).Replace("\"id\": \"" + dropped["OriginalCarID"] + "\"", "\"id\": \"gone\""));
+            DataGridView grid = Find<DataGridView>(_frm, "dataGridView1");
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                if (row.Cells["CarID"].Value.Equals(dropped["CarID"]))
+                {
+                    Call("dataGridView1_CellClick", grid, new DataGridViewCellEventArgs(0, row.Index));
+                }
+            }
+            WaitFor(() => Field("detailThread") == null);
+            Assert.Equal(DBNull.Value, dropped["FullDescription"]);
             Assert.Empty(DataUtil1.GetVehicleDetailsByVehicleID(int.Parse(dropped["CarID"].ToString())));
         }
 

@@ -15,20 +15,20 @@ namespace RalsaRen.Tests
 {
     /// <summary>
     /// WebUpdateDlg's update work on the program's folder (the test's folder), with the update
-    /// files served from a folder by the stand-in web server (stubs/standin/server.py).
+    /// files served from a folder by the stand-in web server.
     /// </summary>
     public class WebUpdateTests : IDisposable
     {
         private const string UpdateUrl = "http://www.vehicle-search.example/";
         private string _updateDir = Path.Combine(Path.GetTempPath(), "wu_" + Guid.NewGuid().ToString("N"));
-        private Process _server;
         private IWebProxy _proxy = WebRequest.DefaultWebProxy;
+        private Process _server;
 
         public WebUpdateTests()
         {
             ResourcesTests.RunFromProgramFolder();
             Directory.CreateDirectory(_updateDir);
-            _server = StartServer(_updateDir);
+            _server = StartServer(string.Format("--update-dir \"{0}\"", _updateDir));
             Clean();
         }
 
@@ -41,30 +41,23 @@ namespace RalsaRen.Tests
         }
 
         /// <summary>
-        /// Starts the stand-in web server on a free port, serving the update folder, and routes
-        /// web requests through it.
+        /// Starts stubs/standin/server.py on a free port with the arguments given, and routes web
+        /// requests through it.
         /// </summary>
-        internal static Process StartServer(string updateDir, [CallerFilePath] string testFile = "")
+        internal static Process StartServer(string arguments, [CallerFilePath] string testFile = "")
         {
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
             string script = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(testFile)), "stubs/standin/server.py");
-            ProcessStartInfo psi = new ProcessStartInfo("python3", string.Format("\"{0}\" --port {1} --update-dir \"{2}\"", script, port, updateDir));
+            ProcessStartInfo psi = new ProcessStartInfo("python3", string.Format("\"{0}\" --port {1} {2}", script, port, arguments));
             psi.UseShellExecute = false;
             Process server = Process.Start(psi);
             for (int i = 0; i < 100; i++)
             {
-                try
-                {
-                    new TcpClient("localhost", port).Close();
-                    break;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
+                try { new TcpClient("localhost", port).Close(); break; }
+                catch (SocketException) { Thread.Sleep(100); }
             }
             WebRequest.DefaultWebProxy = new WebProxy(string.Format("http://localhost:{0}/", port));
             return server;
@@ -77,15 +70,15 @@ namespace RalsaRen.Tests
 
         private static void Clean()
         {
-            foreach (string file in Directory.GetFiles(Application.StartupPath, "wu_*"))
-                File.Delete(file);
-            foreach (string file in Directory.GetFiles(Application.StartupPath, "*.ToDelete"))
-                File.Delete(file);
+            foreach (string pattern in new string[] { "wu_*", "*.ToDelete" })
+                foreach (string file in Directory.GetFiles(Application.StartupPath, pattern))
+                    File.Delete(file);
         }
 
-        private void Serve(string name, string content)
+        private string Serve(string name, string content)
         {
             File.WriteAllText(Path.Combine(_updateDir, name), content);
+            return WebUpdateDlg.GetMD5Hash(Path.Combine(_updateDir, name));
         }
 
         /// <summary>
@@ -95,26 +88,30 @@ namespace RalsaRen.Tests
         private object RunUpdate(params string[] fileLines)
         {
             Serve("update.txt", "' setup files;version;message\r\nwu_setup.exe;0.0.0.0;A new version\r\n" + string.Join("\r\n", fileLines));
-            WebUpdateDlg dlg = new WebUpdateDlg(UpdateUrl);
-            BackgroundWorker worker = new BackgroundWorker();
-            worker.WorkerReportsProgress = true;
-            typeof(WebUpdateDlg).GetField("_backgroundWorker", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dlg, worker);
-            DoWorkEventArgs e = new DoWorkEventArgs(UpdateUrl);
-            typeof(WebUpdateDlg).GetMethod("Update", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dlg, new object[] { worker, e });
-            dlg.Dispose();
-            return e.Result;
+            using (WebUpdateDlg dlg = new WebUpdateDlg(UpdateUrl))
+            {
+                BackgroundWorker worker = new BackgroundWorker();
+                worker.WorkerReportsProgress = true;
+                typeof(WebUpdateDlg).GetField("_backgroundWorker", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dlg, worker);
+                DoWorkEventArgs e = new DoWorkEventArgs(UpdateUrl);
+                typeof(WebUpdateDlg).GetMethod("Update", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dlg, new object[] { worker, e });
+                return e.Result;
+            }
         }
 
         /// <summary>
-        /// The program's folder before an update: a module of version 0.0.0.0, a data file, a data
-        /// file that is current, and a file the update deletes.
+        /// The folder before an update: a module, a data file, a current data file and a file to
+        /// delete. Answers the update lines for them: a newer module, changed data, delete.
         /// </summary>
-        private static void OldFolder()
+        private string[] OldFolder()
         {
             File.Copy(typeof(WebUpdateDlg).Assembly.Location, App("wu_module.dll"));
             File.WriteAllText(App("wu_data.txt"), "old data");
             File.WriteAllText(App("wu_same.txt"), "same data");
             File.WriteAllText(App("wu_old.txt"), "old file");
+            Serve("wu_module.dll", "module 2");
+            Version version = new Version(FileVersionInfo.GetVersionInfo(App("wu_module.dll")).FileVersion);
+            return new string[] { string.Format("wu_module.dll;{0}.0.0.0", version.Major + 1), "wu_data.txt;" + Serve("wu_data.txt", "new data"), "wu_old.txt;delete" };
         }
 
         private static string Snapshot()
@@ -123,24 +120,20 @@ namespace RalsaRen.Tests
             string[] files = Directory.GetFiles(Application.StartupPath);
             Array.Sort(files);
             foreach (string file in files)
-                snapshot += Path.GetFileName(file) + "=" + (Path.GetFileName(file).StartsWith("wu_") ? WebUpdateDlg.GetMD5Hash(file) : "") + "\n";
+                snapshot += file + (Path.GetFileName(file).StartsWith("wu_") ? WebUpdateDlg.GetMD5Hash(file) : "") + "\n";
             return snapshot;
         }
 
         [Fact]
         public void UpdateUpgradesChangedFilesDeletesAndAddsMissing()
         {
-            OldFolder();
-            Serve("wu_module.dll", "module 1.0");
-            Serve("wu_data.txt", "new data");
-            Serve("wu_same.txt", "server copy");
+            string[] lines = OldFolder();
             Serve("wu_added.txt", "added");
+            string same = "wu_same.txt;" + WebUpdateDlg.GetMD5Hash(App("wu_same.txt")) + " ' current";
+            Serve("wu_same.txt", "server copy");
 
-            object result = RunUpdate("wu_module.dll;1.0.0.0", "wu_data.txt;" + WebUpdateDlg.GetMD5Hash(Path.Combine(_updateDir, "wu_data.txt")),
-                "wu_same.txt;" + WebUpdateDlg.GetMD5Hash(App("wu_same.txt")) + " ' current", "wu_old.txt;delete", "wu_added.txt;?");
-
-            Assert.Equal(true, result);
-            Assert.Equal("module 1.0", File.ReadAllText(App("wu_module.dll")));
+            Assert.Equal(true, RunUpdate(lines[0], lines[1], lines[2], same, "wu_added.txt;?"));
+            Assert.Equal("module 2", File.ReadAllText(App("wu_module.dll")));
             Assert.Equal("new data", File.ReadAllText(App("wu_data.txt")));
             Assert.Equal("same data", File.ReadAllText(App("wu_same.txt")));
             Assert.Equal("added", File.ReadAllText(App("wu_added.txt")));
@@ -150,15 +143,10 @@ namespace RalsaRen.Tests
         [Fact]
         public void FailingDownloadRollsTheFolderBack()
         {
-            OldFolder();
-            Serve("wu_module.dll", "module 1.0");
-            Serve("wu_data.txt", "new data");
+            string[] lines = OldFolder();
             string before = Snapshot();
 
-            object result = RunUpdate("wu_module.dll;1.0.0.0", "wu_data.txt;" + WebUpdateDlg.GetMD5Hash(Path.Combine(_updateDir, "wu_data.txt")),
-                "wu_old.txt;delete", "wu_absent.txt");
-
-            Assert.Equal(false, result);
+            Assert.Equal(false, RunUpdate(lines[0], lines[1], lines[2], "wu_absent.txt"));
             Assert.Equal(before, Snapshot());
         }
     }

@@ -145,7 +145,8 @@ namespace AutolistExample
             {
                 HtmlDocument page = LoadPage(url);
                 cd.Contact = GetText(page.DocumentNode, "contact");
-                foreach (HtmlNode sectionNode in page.DocumentNode.SelectNodes("//div[@class='section']"))
+                // SelectNodes answers null, not an empty list, where a page has none.
+                foreach (HtmlNode sectionNode in page.DocumentNode.SelectNodes("//div[@class='section']") ?? new HtmlNodeCollection(page.DocumentNode))
                 {
                     DetailSection section = new DetailSection();
                     HtmlNode nameNode = sectionNode.SelectSingleNode("h2");
@@ -153,7 +154,7 @@ namespace AutolistExample
                     {
                         section.DetailSectionName = HtmlEntity.DeEntitize(nameNode.InnerText).Trim();
                     }
-                    foreach (HtmlNode rowNode in sectionNode.SelectNodes(".//tr"))
+                    foreach (HtmlNode rowNode in sectionNode.SelectNodes(".//tr") ?? new HtmlNodeCollection(sectionNode))
                     {
                         HtmlNode detailNameNode = rowNode.SelectSingleNode("th");
                         section.Details.Add(new Detail(
@@ -162,13 +163,9 @@ namespace AutolistExample
                     }
                     cd.Sections.Add(section);
                 }
-                HtmlNodeCollection pictureNodes = page.DocumentNode.SelectNodes("//img[@class='picture']");
-                if (pictureNodes != null)
+                foreach (HtmlNode pictureNode in page.DocumentNode.SelectNodes("//img[@class='picture']") ?? new HtmlNodeCollection(page.DocumentNode))
                 {
-                    foreach (HtmlNode pictureNode in pictureNodes)
-                    {
-                        cd.PictureLinks.Add(new Uri(new Uri(url), pictureNode.GetAttributeValue("src", string.Empty)).AbsoluteUri);
-                    }
+                    cd.PictureLinks.Add(new Uri(new Uri(url), pictureNode.GetAttributeValue("src", string.Empty)).AbsoluteUri);
                 }
             }
             catch (WebException ex)

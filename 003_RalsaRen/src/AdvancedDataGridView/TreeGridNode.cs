@@ -100,6 +100,9 @@ namespace AdvancedDataGridView
             }
         }
 
+        /// <summary>
+        /// Whether the node is a row of the grid now.
+        /// </summary>
         internal bool IsShown
         {
             get

@@ -31,13 +31,5 @@ namespace RalsaRen
                 _value = value;
             }
         }
-
-        /// <summary>
-        /// A list with no DisplayMember shows this.
-        /// </summary>
-        public override string ToString()
-        {
-            return _text;
-        }
     }
 }

@@ -549,7 +549,7 @@ namespace RalsaRen
         {
             foreach (int queryID in queryIDs)
             {
-                DirectoryInfo vDirectory = new DirectoryInfo(PathUtil.GetRealPath("VImages"));
+                DirectoryInfo vDirectory = Directory.CreateDirectory(PathUtil.GetRealPath("VImages"));
                 // Image files are named "<QueryID>_...". Files that are locked or already gone are
                 // skipped.
                 FileInfo[] queryFiles = vDirectory.GetFiles(string.Format("{0}_*", queryID));

@@ -473,6 +473,7 @@ namespace RalsaRen
             }
 
             FilterVehicles(queryIDs);
+            HideVehicles();
         }
 
         private void FilterVehicles(List<string> queryIDs)

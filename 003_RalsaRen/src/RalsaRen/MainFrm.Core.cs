@@ -184,7 +184,7 @@ namespace RalsaRen
                         return assemblyModule.Module;
                 }
 
-                string modulePath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), moduleName + ".dll");
+                string modulePath = PathUtil.GetRealPath(moduleName + ".dll");
 
                 if (!File.Exists(modulePath))
                     return null;
@@ -231,7 +231,8 @@ namespace RalsaRen
 
             qgList.Add(qg);
 
-            TreeGridNode groupNode = tgvSearch.Nodes.Add(qg.QueryGroupID, false, null, GetStateImage(qg.State), null, null, null, null, qg.SearchCriteria);
+            // The action cells hold their columns' pictures.
+            TreeGridNode groupNode = tgvSearch.Nodes.Add(qg.QueryGroupID, false, null, GetStateImage(qg.State), Settings.Image, Start.Image, Stop.Image, Delete.Image, qg.SearchCriteria);
             int newVehicles = 0;
             int totalVehicles = 0;
 
@@ -239,7 +240,7 @@ namespace RalsaRen
             {
                 System.Web.UI.Pair pair = GetVehicleNumberByQueryID(q.QueryID);
 
-                groupNode.Nodes.Add(q.QueryID, false, String.Format("{0}/{1}", pair.First, pair.Second), GetStateImage(q.State), null, null, null, null, q.SearchCriteria);
+                groupNode.Nodes.Add(q.QueryID, false, String.Format("{0}/{1}", pair.First, pair.Second), GetStateImage(q.State), Settings.Image, Start.Image, Stop.Image, Delete.Image, q.SearchCriteria);
                 newVehicles += (int)pair.First;
                 totalVehicles += (int)pair.Second;
             }

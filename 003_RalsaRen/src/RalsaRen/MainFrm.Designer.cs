@@ -475,7 +475,7 @@ namespace RalsaRen
             // 
             // pbStopQuery
             // 
-            this.pbStopQuery.Location = new System.Drawing.Point(130, 7);
+            this.pbStopQuery.Location = new System.Drawing.Point(150, 7);
             this.pbStopQuery.Name = "pbStopQuery";
             this.pbStopQuery.Size = new System.Drawing.Size(16, 16);
             this.pbStopQuery.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
@@ -486,7 +486,7 @@ namespace RalsaRen
             // lnkQueryStop
             // 
             this.lnkQueryStop.AutoSize = true;
-            this.lnkQueryStop.Location = new System.Drawing.Point(148, 8);
+            this.lnkQueryStop.Location = new System.Drawing.Point(168, 8);
             this.lnkQueryStop.Name = "lnkQueryStop";
             this.lnkQueryStop.Size = new System.Drawing.Size(34, 13);
             this.lnkQueryStop.TabIndex = 4;
@@ -496,7 +496,7 @@ namespace RalsaRen
             // 
             // pbFilterQuery
             // 
-            this.pbFilterQuery.Location = new System.Drawing.Point(230, 7);
+            this.pbFilterQuery.Location = new System.Drawing.Point(270, 7);
             this.pbFilterQuery.Name = "pbFilterQuery";
             this.pbFilterQuery.Size = new System.Drawing.Size(16, 16);
             this.pbFilterQuery.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
@@ -507,7 +507,7 @@ namespace RalsaRen
             // lnkQueryFilter
             // 
             this.lnkQueryFilter.AutoSize = true;
-            this.lnkQueryFilter.Location = new System.Drawing.Point(248, 8);
+            this.lnkQueryFilter.Location = new System.Drawing.Point(288, 8);
             this.lnkQueryFilter.Name = "lnkQueryFilter";
             this.lnkQueryFilter.Size = new System.Drawing.Size(36, 13);
             this.lnkQueryFilter.TabIndex = 6;
@@ -517,7 +517,7 @@ namespace RalsaRen
             // 
             // pbShowAllQuery
             // 
-            this.pbShowAllQuery.Location = new System.Drawing.Point(330, 7);
+            this.pbShowAllQuery.Location = new System.Drawing.Point(390, 7);
             this.pbShowAllQuery.Name = "pbShowAllQuery";
             this.pbShowAllQuery.Size = new System.Drawing.Size(16, 16);
             this.pbShowAllQuery.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
@@ -529,7 +529,7 @@ namespace RalsaRen
             // lnkQueryShowAll
             // 
             this.lnkQueryShowAll.AutoSize = true;
-            this.lnkQueryShowAll.Location = new System.Drawing.Point(348, 8);
+            this.lnkQueryShowAll.Location = new System.Drawing.Point(408, 8);
             this.lnkQueryShowAll.Name = "lnkQueryShowAll";
             this.lnkQueryShowAll.Size = new System.Drawing.Size(55, 13);
             this.lnkQueryShowAll.TabIndex = 8;
@@ -539,7 +539,7 @@ namespace RalsaRen
             // 
             // pbDeleteQuery
             // 
-            this.pbDeleteQuery.Location = new System.Drawing.Point(430, 7);
+            this.pbDeleteQuery.Location = new System.Drawing.Point(510, 7);
             this.pbDeleteQuery.Name = "pbDeleteQuery";
             this.pbDeleteQuery.Size = new System.Drawing.Size(16, 16);
             this.pbDeleteQuery.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
@@ -550,7 +550,7 @@ namespace RalsaRen
             // lnkQueryDelete
             // 
             this.lnkQueryDelete.AutoSize = true;
-            this.lnkQueryDelete.Location = new System.Drawing.Point(448, 8);
+            this.lnkQueryDelete.Location = new System.Drawing.Point(528, 8);
             this.lnkQueryDelete.Name = "lnkQueryDelete";
             this.lnkQueryDelete.Size = new System.Drawing.Size(45, 13);
             this.lnkQueryDelete.TabIndex = 10;
