@@ -13,6 +13,11 @@ namespace RalsaRen.Tests
     {
         private const string SiteUrl = "http://www.autolist.example/list?make=";
 
+        public DataTests()
+        {
+            ResourcesTests.RunFromProgramFolder();
+        }
+
         /// <summary>
         /// Drops the database file, then opens a fresh one with a group of two queries.
         /// </summary>
