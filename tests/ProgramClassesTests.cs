@@ -26,6 +26,9 @@ namespace RalsaRen.Tests
         [Fact]
         public void SecondLaunchOfTheProgramRaisesTheFirstAndEnds()
         {
+            // Windows that earlier tests left open would be raised in place of this one.
+            for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+                Application.OpenForms[i].Dispose();
             // This process is the first instance, under the identifier Program.cs uses; its main
             // window is hidden, as in the tray.
             using (SingleProgramInstance first = new SingleProgramInstance("x5k6yz"))

@@ -163,6 +163,8 @@ namespace RalsaRen.Tests
             license.User.AccountExpirationDate = DateTime.Today.AddDays(30);
             WithSettings(delegate(string settings)
             {
+                // A fresh database, whatever an earlier test left in it.
+                File.Delete(PathUtil.GetRealPath(@"Data\Data.mdb"));
                 for (int i = 0; i < Languages.Length; i++)
                 {
                     Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = CultureInfo.CreateSpecificCulture(Languages[i]);
