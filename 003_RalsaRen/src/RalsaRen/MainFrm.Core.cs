@@ -410,24 +410,7 @@ namespace RalsaRen
             }
 
             if (cd.IsNew)
-            {
-                lock (syncObj)
-                {
-                    // Each child row takes the id of its parent, as in SetVehicleDetail.
-                    int vehicleDetailId = DataUtil.InsertVehicleDetail(int.Parse(carID), cd.Contact);
-
-                    foreach (DetailSection section in cd.Sections)
-                    {
-                        int vehicleDetailSectionId = DataUtil.InsertVehicleDetailSection(vehicleDetailId, section.DetailSectionName);
-
-                        foreach (Detail d in section.Details)
-                            DataUtil.InsertVehicleDetailSectionDetail(vehicleDetailSectionId, 1, d.Name, d.Value);
-                    }
-
-                    foreach (string pictureLink in cd.PictureLinks)
-                        DataUtil.InsertVehicleDetailPicture(vehicleDetailId, pictureLink);
-                }
-            }
+                StoreVehicleDetail(carID, cd);
         }
 
         /// <summary>

@@ -418,31 +418,7 @@ namespace RalsaRen
                         // Only details flagged IsNew are written, so a detail already in the
                         // database is not stored twice. syncObj serialises these writes.
                         if (cd.IsNew)
-                        {
-                            lock (syncObj)
-                            {
-                                // Each child row references the id returned by its parent insert.
-                                // The order therefore has to be vehicle detail, then sections,
-                                // then section details, then pictures.
-                                int vehicleDetailId = DataUtil.InsertVehicleDetail(int.Parse(vehicleID), cd.Contact);
-
-                                foreach (DetailSection ds in cd.Sections)
-                                {
-                                    int vehicleDetailSectionId = DataUtil.InsertVehicleDetailSection(vehicleDetailId, ds.DetailSectionName);
-
-                                    foreach (Detail d in ds.Details)
-                                    {
-                                        DataUtil.InsertVehicleDetailSectionDetail(vehicleDetailSectionId, 1,
-                                                                                  d.Name, d.Value);
-                                    }
-                                }
-
-                                foreach (string pictureLink in cd.PictureLinks)
-                                {
-                                    DataUtil.InsertVehicleDetailPicture(vehicleDetailId, pictureLink);
-                                }
-                            }
-                        }
+                            StoreVehicleDetail(vehicleID, cd);
 
                         if (showFax)
                             ShowFax(rowIndex);
@@ -451,6 +427,36 @@ namespace RalsaRen
                     {
                         Util.Log("Error in SetVehicleDetail: {0}\n\n{1}", ex.Message, ex.StackTrace);
                     }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Stores a vehicle detail with its sections, section details and pictures.
+        /// </summary>
+        private void StoreVehicleDetail(string vehicleID, CarDetail cd)
+        {
+            lock (syncObj)
+            {
+                // Each child row references the id returned by its parent insert.
+                // The order therefore has to be vehicle detail, then sections,
+                // then section details, then pictures.
+                int vehicleDetailId = DataUtil.InsertVehicleDetail(int.Parse(vehicleID), cd.Contact);
+
+                foreach (DetailSection ds in cd.Sections)
+                {
+                    int vehicleDetailSectionId = DataUtil.InsertVehicleDetailSection(vehicleDetailId, ds.DetailSectionName);
+
+                    foreach (Detail d in ds.Details)
+                    {
+                        DataUtil.InsertVehicleDetailSectionDetail(vehicleDetailSectionId, 1,
+                                                                  d.Name, d.Value);
+                    }
+                }
+
+                foreach (string pictureLink in cd.PictureLinks)
+                {
+                    DataUtil.InsertVehicleDetailPicture(vehicleDetailId, pictureLink);
                 }
             }
         }
