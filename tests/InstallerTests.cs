@@ -35,7 +35,9 @@ namespace RalsaRen.Tests
                 Assert.ThrowsAny<Exception>(delegate { action.Commit(state); });
 
                 Assert.Equal("db", File.ReadAllText(Path.Combine(target, "Data/Data.mdb")));
-                Assert.Equal("settings", File.ReadAllText(Path.Combine(target, "Settings.xml")));
+                // The name the program reads, as the folder lists it (MONO_IOMAP ignores case).
+                Assert.Equal("settings.xml", Path.GetFileName(Assert.Single(Directory.GetFiles(target))));
+                Assert.Equal("settings", File.ReadAllText(Path.Combine(target, "settings.xml")));
                 Assert.False(File.Exists(Path.Combine(old, "Data/Data.mdb.bak")));
                 Assert.False(File.Exists(Path.Combine(old, "Settings.xml.bak")));
                 Assert.Equal(target, Registry.LocalMachine.OpenSubKey(KeyPath).GetValue("InstallPath"));

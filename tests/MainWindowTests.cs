@@ -270,6 +270,48 @@ namespace RalsaRen.Tests
         }
 
         [Fact]
+        public void DeletingTheCurrentCarHidesItsRow()
+        {
+            QueryGroup qg;
+            MainFrm frm = Open(out qg);
+            DataGridView grid = (DataGridView)F(frm, "dataGridView1");
+            DataGridViewRow b1 = null;
+            foreach (DataGridViewRow row in grid.Rows)
+                if ((string)((DataRowView)row.DataBoundItem)["OriginalCarID"] == "b1") b1 = row;
+            // Clicked: b1 is the current and the selected row.
+            grid.CurrentCell = b1.Cells["Description"];
+            Assert.Same(b1, grid.CurrentRow);
+
+            AnswerYes(frm, "cmsList_tsmDelete_Click");
+
+            Assert.True(DataUtil1.GetVehiclesByQueryID(qg.QueryList[1].QueryID, "")[0].Hidden);
+            Assert.False(b1.Visible);
+            Assert.Equal(1, VisibleRows(frm));
+            Close(frm, qg);
+        }
+
+        [Fact]
+        public void GroupMenuOffersStartWhenAllQueriesStopped()
+        {
+            QueryGroup qg;
+            MainFrm frm = Open(out qg);
+            ToolStripMenuItem start = (ToolStripMenuItem)F(frm, "cmsQuery_miStart"), stop = (ToolStripMenuItem)F(frm, "cmsQuery_miStop");
+            DataGridViewCellMouseEventArgs right = new DataGridViewCellMouseEventArgs(8, 0, 0, 0, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
+
+            OnWorker(delegate { qg.QueryList[0].Stop(); qg.QueryList[1].Stop(); });
+            Call(frm, "tgvSearch_CellMouseClick", right);
+            Assert.True(start.Enabled);
+            Assert.False(stop.Enabled);
+
+            OnWorker(delegate { qg.QueryList[1].Start(); });
+            Call(frm, "tgvSearch_CellMouseClick", right);
+            Assert.False(start.Enabled);
+            Assert.True(stop.Enabled);
+            ((ContextMenuStrip)F(frm, "cmsQuery")).Close();
+            Close(frm, qg);
+        }
+
+        [Fact]
         public void PriorityFromTheMenuReachesQueryAndDatabase()
         {
             QueryGroup qg;

@@ -98,7 +98,7 @@ namespace InstallerClass
 
                     destFilename = string.Format(@"{0}Settings.xml.bak", installPath);
 
-                    targetFilename = string.Format(@"{0}Settings.xml", Context.Parameters["targetDir"]);
+                    targetFilename = string.Format(@"{0}settings.xml", Context.Parameters["targetDir"]);
 
                     if (File.Exists(destFilename))
                     {

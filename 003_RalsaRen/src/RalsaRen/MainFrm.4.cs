@@ -188,7 +188,9 @@ namespace RalsaRen
 						_clickedQuery = null;
 
 						// One query that is not stopped is enough to offer Stop for the whole
-						// group.
+						// group; Start is offered otherwise.
+						cmsQuery_miStart.Enabled = true;
+						cmsQuery_miStop.Enabled = false;
 						for (int i = 0; i < _clickedQueryGroup.QueryList.Count; i++)
 						{
 							if (_clickedQueryGroup.QueryList[i].State != QueryState.Stopped)
@@ -474,8 +476,20 @@ namespace RalsaRen
 			CurrencyManager _cm;
 
 			// The DataGridView refuses to hide the row at the currency manager's current position,
-			// so binding is suspended while visibility changes and resumed afterwards.
+			// so that position first moves to a row that stays visible, where there is one, and
+			// binding is suspended while visibility changes and resumed afterwards.
 			_cm = (CurrencyManager) this.BindingContext[dataGridView1.DataSource];
+			if (_cm.Position >= 0 && (bool)dataGridView1.Rows[_cm.Position].Cells["Hidden"].Value)
+			{
+				foreach (DataGridViewRow dgvr in dataGridView1.Rows)
+				{
+					if (!(bool)dgvr.Cells["Hidden"].Value)
+					{
+						_cm.Position = dgvr.Index;
+						break;
+					}
+				}
+			}
 			// Temporarily turn off binding
 			_cm.SuspendBinding();
 
