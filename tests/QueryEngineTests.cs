@@ -14,9 +14,9 @@ namespace RalsaRen.Tests
     public class QueryEngineTests
     {
         /// <summary>
-        /// Serves one picture on loopback and answers 404 for anything else.
+        /// Listens on loopback and hands each request to answer on its own thread.
         /// </summary>
-        private static HttpListener ServePicture(out string baseUrl)
+        private static HttpListener Serve(out string baseUrl, WaitCallback answer)
         {
             int port = new Random().Next(20000, 40000);
             baseUrl = string.Format("http://localhost:{0}/", port);
@@ -29,26 +29,39 @@ namespace RalsaRen.Tests
                 {
                     HttpListenerContext c;
                     try { c = listener.GetContext(); } catch (Exception) { return; }
-                    byte[] body = new byte[] { 71, 73, 70 };
-                    c.Response.StatusCode = c.Request.Url.AbsolutePath == "/pic/car.gif" ? 200 : 404;
-                    c.Response.OutputStream.Write(body, 0, body.Length);
-                    c.Response.Close();
+                    ThreadPool.QueueUserWorkItem(answer, c);
                 }
             });
             return listener;
+        }
+
+        /// <summary>
+        /// Serves one picture and answers 404 for anything else.
+        /// </summary>
+        private static HttpListener ServePicture(out string baseUrl)
+        {
+            return Serve(out baseUrl, delegate(object o)
+            {
+                HttpListenerContext c = (HttpListenerContext)o;
+                byte[] body = new byte[] { 71, 73, 70 };
+                c.Response.StatusCode = c.Request.Url.AbsolutePath == "/pic/car.gif" ? 200 : 404;
+                c.Response.OutputStream.Write(body, 0, body.Length);
+                c.Response.Close();
+            });
         }
 
         private class Form : IForm
         {
             public List<int> Alerts = new List<int>();
             public Dictionary<string, string> Photos = new Dictionary<string, string>();
+            public List<string> Details = new List<string>();
             public bool FirstTimeSeen;
             public void AddCar(CarList cl, bool checkAdded)
             {
                 foreach (CarListItem cli in cl) cli.CarListItemID = "db" + cli.CarListItemID;
             }
             public void AddPhoto(string carID, string photoPath) { lock (Photos) Photos[carID] = photoPath; }
-            public void AddDetail(string carID, CarDetail cd) { }
+            public void AddDetail(string carID, CarDetail cd) { lock (Details) Details.Add(carID); }
             public void SetStatus(string status) { }
             public List<string> GetCarIDList(int queryID) { return new List<string>(); }
             public void SetState(int queryGroupID, int queryID, QueryState state) { }
@@ -61,11 +74,13 @@ namespace RalsaRen.Tests
         }
 
         /// <summary>
-        /// First run finds two cars with a picture; every later run reports no results.
+        /// First run finds the cars, each with a picture; every later run reports LaterStatus.
         /// </summary>
         private class Processor : IProcessor
         {
             public int Runs;
+            public int Cars = 2;
+            public int LaterStatus = (int)ProcessorStatus.NoResults;
             public string PictureUrl;
             public string BaseURL { get { return null; } set { } }
             public CarDetail GetDetail(string url, string originalID) { return new CarDetail(); }
@@ -75,18 +90,21 @@ namespace RalsaRen.Tests
                 Query q = (Query)param;
                 if (Interlocked.Increment(ref Runs) > 1)
                 {
-                    q.Done((int)ProcessorStatus.NoResults);
+                    q.Done(LaterStatus);
                     return;
                 }
                 CarList cl = new CarList();
-                for (int i = 1; i <= 2; i++)
+                for (int i = Cars; i >= 1; i--)
                 {
                     CarListItem cli = new CarListItem();
                     cli.CarListItemID = i.ToString();
                     cl.Add(cli);
+                    q.PictureQueue.Push(new QueueItem(PictureUrl, cli.CarListItemID, "o" + i));
                 }
                 q.AddCar(cl);
-                q.PictureQueue.Push(new QueueItem(PictureUrl, "1", "o1"));
+                // The unmapped ID is taken first and must not end the detail worker.
+                q.DetailQueue.Push(new QueueItem(PictureUrl, "2", "o2"));
+                q.DetailQueue.Push(new QueueItem(PictureUrl, "9", "o9"));
                 q.Done(cl.Count);
             }
         }
@@ -106,6 +124,7 @@ namespace RalsaRen.Tests
             {
                 AppSettings.QueryHighPriority = 600;
                 AppSettings.QueryVeryHighPriority = 1;
+                AppSettings.ProcessDetails = true;
                 Processor processor = new Processor();
                 processor.PictureUrl = baseUrl + "pic/car.gif";
                 Form form = new Form();
@@ -123,6 +142,8 @@ namespace RalsaRen.Tests
                 Assert.False(q.IsFirstTime);
                 Assert.Equal(AppSettings.MaxResults, q.MaxResults);
                 Assert.EndsWith("7_car.gif", form.Photos["db1"]);
+                WaitFor(delegate { lock (form.Details) return form.Details.Count > 0; });
+                Assert.Equal(new List<string> { "db2" }, form.Details);
 
                 // The restart runs at once and reports the negative status; the 1 s period then
                 // runs it again, which the old 600 s period would not.
@@ -135,6 +156,53 @@ namespace RalsaRen.Tests
                 int runs = processor.Runs;
                 Thread.Sleep(2500);
                 Assert.Equal(runs, processor.Runs);
+            }
+            finally
+            {
+                AppSettings.ProcessDetails = false;
+                listener.Close();
+            }
+        }
+
+        [Fact]
+        public void RestartWhilePicturesLoadKeepsOnePictureWorker()
+        {
+            int inFlight = 0, requests = 0, most = 0;
+            object gate = new object();
+            string baseUrl;
+            // Each picture takes 300 ms, so that two workers overlap.
+            HttpListener listener = Serve(out baseUrl, delegate(object o)
+            {
+                HttpListenerContext c = (HttpListenerContext)o;
+                lock (gate) { inFlight++; requests++; most = Math.Max(most, inFlight); }
+                Thread.Sleep(300);
+                try { c.Response.OutputStream.Write(new byte[] { 71 }, 0, 1); c.Response.Close(); } catch (Exception) { }
+                lock (gate) inFlight--;
+            });
+            ServicePointManager.DefaultConnectionLimit = 10;
+            try
+            {
+                AppSettings.QueryHighPriority = 600;
+                AppSettings.QueryVeryHighPriority = 1;
+                Processor processor = new Processor();
+                processor.Cars = 8;
+                processor.LaterStatus = 0;
+                processor.PictureUrl = baseUrl + "pic/car.gif";
+                Form form = new Form();
+                Query q = new Query(baseUrl, processor);
+                q.Priority = QueryPriority.High;
+                q.UIForm = form;
+                q.Start();
+                WaitFor(delegate { lock (gate) return requests > 0; });
+
+                // Stop and Start while the first picture loads; the aborted download's answer
+                // ends before the count starts again.
+                q.Priority = QueryPriority.VeryHigh;
+                Thread.Sleep(500);
+                lock (gate) most = inFlight;
+                WaitFor(delegate { lock (form.Photos) return form.Photos.Count == 8; });
+                q.Stop();
+                Assert.Equal(1, most);
             }
             finally
             {

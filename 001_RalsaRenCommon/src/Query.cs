@@ -195,10 +195,12 @@ namespace RalsaRen.Common
 					item = _pictureQueue.Pop();
 					string fileName = Util.DownloadFile(item.Url, _queryID);
 					// A photo is attached only if the download produced a file and AddCar mapped
-					// the item's ID.
-					if (!string.IsNullOrEmpty(fileName) && _idMaps.ContainsKey(item.ID))
+					// the item's ID. The map is shared with AddCar on the worker thread.
+					string carID = null;
+					lock (_idMaps) _idMaps.TryGetValue(item.ID, out carID);
+					if (!string.IsNullOrEmpty(fileName) && carID != null)
 					{
-						form.AddPhoto(_idMaps[item.ID], fileName);
+						form.AddPhoto(carID, fileName);
 					}
 				}
 			}
@@ -211,7 +213,9 @@ namespace RalsaRen.Common
 			}
 			finally
 			{
-				pictureThread = null;
+				// A Start after Stop may already have put a new worker in the field.
+				if (pictureThread == Thread.CurrentThread)
+					pictureThread = null;
 			}
 		}
 		/// <summary>
@@ -227,7 +231,11 @@ namespace RalsaRen.Common
 				{
 					item = _detailQueue.Pop();
 					CarDetail cd = processor.GetDetail(item.Url, item.OriginalID);
-					form.AddDetail(_idMaps[item.ID], cd);
+					// As with photos, a detail is attached only if AddCar mapped the item's ID.
+					string carID = null;
+					lock (_idMaps) _idMaps.TryGetValue(item.ID, out carID);
+					if (carID != null)
+						form.AddDetail(carID, cd);
 				}
 			}
 			catch (ThreadAbortException)
@@ -239,7 +247,8 @@ namespace RalsaRen.Common
 			}
 			finally
 			{
-				detailThread = null;
+				if (detailThread == Thread.CurrentThread)
+					detailThread = null;
 			}
 		}
 		#endregion
@@ -376,10 +385,13 @@ namespace RalsaRen.Common
 					tempList.Add(cli.CarListItemID);
 				}
 				_UIForm.AddCar(cl, true);
-				for (int i = 0; i < cl.Count; i++)
+				lock (_idMaps)
 				{
-					// Dictionary.Add throws if an ID is already mapped.
-					_idMaps.Add(tempList[i], cl[i].CarListItemID);
+					for (int i = 0; i < cl.Count; i++)
+					{
+						// Dictionary.Add throws if an ID is already mapped.
+						_idMaps.Add(tempList[i], cl[i].CarListItemID);
+					}
 				}
 				// TotalItems raises PropertyChanged only when the value actually changes.
 				lock (this)
