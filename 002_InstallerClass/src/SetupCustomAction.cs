@@ -109,6 +109,8 @@ namespace InstallerClass
 
                     #endregion
                 }
+
+                key.Close();
             }
 
             #endregion

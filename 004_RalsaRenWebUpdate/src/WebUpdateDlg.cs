@@ -249,7 +249,7 @@ namespace RalsaRen.WebUpdate
 
           if (upgrade)
           {
-            rollbackList.Add(new AutoUpdateRollback(origFilename, renamedFilename, "Upgrade"));
+            rollbackList.Add(new AutoUpdateRollback(origFilename, renamedFilename, fileExists ? "Upgrade" : "Add"));
           }
 
           if (upgrade)
@@ -330,6 +330,9 @@ namespace RalsaRen.WebUpdate
                   File.Move(autoUpdateRollback.Renamed, autoUpdateRollback.Original);
                 }
               }
+              // A file that had no original is removed again.
+              else if (autoUpdateRollback.Operation == "Add" && File.Exists(autoUpdateRollback.Original))
+                File.Delete(autoUpdateRollback.Original);
             }
             break;
           }
@@ -350,6 +353,8 @@ namespace RalsaRen.WebUpdate
               File.Move(autoUpdateRollback.Renamed, autoUpdateRollback.Original);
             }
           }
+          else if (autoUpdateRollback.Operation == "Add" && File.Exists(autoUpdateRollback.Original))
+            File.Delete(autoUpdateRollback.Original);
         }
         e.Result = false;
       }
