@@ -112,6 +112,7 @@ namespace RalsaRen.Tests
 
             qg = new QueryGroup();
             qg.SearchCriteria = "Golf";
+            qg.Sites = "1,2";
             qg.QueryGroupID = DataUtil.InsertQueryGroup(qg);
             Query[] q = new Query[2];
             for (int i = 0; i < 2; i++)
@@ -266,6 +267,22 @@ namespace RalsaRen.Tests
             Assert.Empty(Cars(frm, ""));
             Assert.Same(F(frm, "tpSearch"), ((TabControl)F(frm, "tcMain")).SelectedTab);
             Pump(delegate { return DataUtil1.GetQueryGroups().Count == 0; });
+            Close(frm, qg);
+        }
+
+        [Fact]
+        public void DeletingEachQueryTakesItsSiteFromTheGroup()
+        {
+            QueryGroup qg;
+            MainFrm frm = Open(out qg);
+            TreeGridNode group = ((TreeGridView)F(frm, "tgvSearch")).Nodes[0];
+            group.Nodes[0].Cells[1].Value = true;
+            group.Nodes[1].Cells[1].Value = true;
+
+            AnswerYes(frm, "btnDelete_Click");
+
+            Assert.Empty(qg.QueryList);
+            Assert.Equal(string.Empty, qg.Sites);
             Close(frm, qg);
         }
 

@@ -105,6 +105,29 @@ namespace RalsaRen.Tests
                 Assert.Equal("driver@example.org", dlg.User);
                 Assert.Equal("secret", dlg.Password);
                 Assert.True(Find<CheckBox>(dlg, "chkRemember").Checked);
+                SignIn(dlg, true);
+            }
+            // Not a fixed cipher of the processor id: the same password is stored differently.
+            dom.Load(_settings);
+            Assert.NotEqual(password, dom.DocumentElement.SelectSingleNode("setting[@Key='password']").Attributes["Value"].Value);
+        }
+
+        [Fact]
+        public void DialogStartedFromAnotherFolderShowsTheProgramsLanguage()
+        {
+            File.WriteAllText(_settings, _saved.Replace("de-DE", "fr-FR"));
+            Environment.CurrentDirectory = Path.GetTempPath();
+            try
+            {
+                using (LogonDialog dlg = new LogonDialog())
+                {
+                    dlg.Show();
+                    Assert.True(Find<RadioButton>(dlg, "rdbFrench").Checked);
+                }
+            }
+            finally
+            {
+                ResourcesTests.RunFromProgramFolder();
             }
         }
     }

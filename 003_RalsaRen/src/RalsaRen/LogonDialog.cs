@@ -257,8 +257,9 @@ namespace RalsaRen
             // Close the encrypting stream
             cryptoStream.Close();
 
-            // Convert the passed byte array to Base64 characters
-            string strCipher = Convert.ToBase64String(CipherBytes);
+            // The key above comes from the processor id, which anyone can read, so the cipher text
+            // is protected once more with the user's own key (DPAPI) before it is stored.
+            string strCipher = Convert.ToBase64String(ProtectedData.Protect(CipherBytes, null, DataProtectionScope.CurrentUser));
 
             return strCipher;
         }
@@ -266,7 +267,7 @@ namespace RalsaRen
         {
             RijndaelManaged RijndaelCipher = new RijndaelManaged();
 
-            byte[] EncryptedData = Convert.FromBase64String(InputText);
+            byte[] EncryptedData = ProtectedData.Unprotect(Convert.FromBase64String(InputText), null, DataProtectionScope.CurrentUser);
 
             byte[] Salt = Encoding.ASCII.GetBytes(Password.Length.ToString());
 
@@ -418,6 +419,8 @@ namespace RalsaRen
 			{
 				return;
 			}
+			// Read again, so that what OK saved since the dialog loaded is kept.
+			dom.Load(String.Format("{0}\\settings.xml", System.IO.Path.GetDirectoryName(Application.ExecutablePath)));
 			dom.DocumentElement.SelectSingleNode("setting[@Key='language']").Attributes["Value"].Value = language;
             dom.Save(String.Format("{0}\\settings.xml", System.IO.Path.GetDirectoryName(Application.ExecutablePath)));
 		}
@@ -433,7 +436,7 @@ namespace RalsaRen
 
             if (File.Exists(PathUtil.GetRealPath("settings.xml")))
             {
-                this.dom.Load("settings.xml");
+                this.dom.Load(PathUtil.GetRealPath("settings.xml"));
                 XmlNode tmpNode = this.dom.DocumentElement.SelectSingleNode("setting[@Key='language']");
                 switch (tmpNode.Attributes["Value"].Value.ToLower())
                 {

@@ -27,7 +27,8 @@ namespace RalsaRen
         private void MainFrm_Load(object sender, EventArgs e)
         {
 
-            documentTemplate = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("RalsaRen.Template.template.html")).ReadToEnd();
+            using (StreamReader templateReader = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("RalsaRen.Template.template.html")))
+                documentTemplate = templateReader.ReadToEnd();
             this.Visible = false;
             Splash.ShowForm();
             if (!AppSettings.UserCanFax)
@@ -755,14 +756,13 @@ namespace RalsaRen
 
                             if (newVehicle == 0)
                             {
-                                // The group row's colour follows this query's new count, while the
-                                // query row's colour follows the group's summed count. A change to
-                                // the colour rules has to keep this crossing in mind.
-                                tgvSearch.Nodes[i].DefaultCellStyle.ForeColor = UIUtil.GetResultsQueryForeColor();
+                                // The query row's colour follows this query's new count, and the
+                                // group row's colour follows the group's summed count.
+                                tgvSearch.Nodes[i].Nodes[j].DefaultCellStyle.ForeColor = UIUtil.GetResultsQueryForeColor();
                             }
                             else
                             {
-                                tgvSearch.Nodes[i].DefaultCellStyle.ForeColor = UIUtil.GetResultsHeaderBackColor();
+                                tgvSearch.Nodes[i].Nodes[j].DefaultCellStyle.ForeColor = UIUtil.GetResultsHeaderBackColor();
                             }
 
                             int newVehicleFromDB = 0;
@@ -779,11 +779,11 @@ namespace RalsaRen
                             tgvSearch.Nodes[i].Cells[2].Value = string.Format("{0}/{1}", newVehicleFromDB, totalVehicleFromDB);
                             if (newVehicleFromDB == 0)
                             {
-                                tgvSearch.Nodes[i].Nodes[j].DefaultCellStyle.ForeColor = UIUtil.GetResultsQueryForeColor();
+                                tgvSearch.Nodes[i].DefaultCellStyle.ForeColor = UIUtil.GetResultsQueryForeColor();
                             }
                             else
                             {
-                                tgvSearch.Nodes[i].Nodes[j].DefaultCellStyle.ForeColor = UIUtil.GetResultsHeaderBackColor();
+                                tgvSearch.Nodes[i].DefaultCellStyle.ForeColor = UIUtil.GetResultsHeaderBackColor();
                             }
                             found = true;
                             break;
@@ -837,11 +837,10 @@ namespace RalsaRen
                 queryGroup.QueryList.Remove(q);
                 if (queryGroup.Sites != null)
                 {
-                    // Sites is a comma-separated list of IDs. These three replaces take the ID out
-                    // from the middle, the start or the end. For example, removing 3 from "1,3,5"
-                    // gives "1,5", and removing it from "3,5" gives "5". A bare substring replace
-                    // could also cut into a longer ID such as 13.
-                    string newSites = queryGroup.Sites.Replace(string.Format(",{0},", q.SiteID), ",").Replace(string.Format("{0},", q.SiteID), string.Empty).Replace(string.Format(",{0}", q.SiteID), string.Empty);
+                    // Sites is a comma-separated list of IDs; only the entry equal to the ID is
+                    // taken out. For example, removing 3 from "1,3,13" gives "1,13", and removing
+                    // it from "3" gives "".
+                    string newSites = string.Join(",", Array.FindAll(queryGroup.Sites.Split(','), delegate(string id) { return id != q.SiteID.ToString(); }));
                     queryGroup.Sites = newSites;
                     DataUtil.UpdateQueryGroup(queryGroup.QueryGroupID, string.Empty, string.Empty, newSites);
                 }

@@ -563,6 +563,8 @@ namespace RalsaRen
 
 		private void SetNotifyAlert(bool notifyAlert)
 		{
+			// The icon that is replaced is released once the new one is shown.
+			System.Drawing.Icon oldIcon = niMain.Icon;
 			if (notifyAlert)
 			{
 				// The icon file is loaded from disk on every call and must exist under the
@@ -573,6 +575,8 @@ namespace RalsaRen
 			{
 				niMain.Icon = new System.Drawing.Icon(PathUtil.GetRealPath("Images\\icons\\tray.ico"));
 			}
+			if (oldIcon != null)
+				oldIcon.Dispose();
 		}
 
 		private void MainFrm_Activated(object sender, EventArgs e)

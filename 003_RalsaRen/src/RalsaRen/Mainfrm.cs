@@ -35,6 +35,12 @@ namespace RalsaRen
         #region Private Methods
 
         /// <summary>
+        /// The bold and regular cell fonts, made once from the grid's font.
+        /// </summary>
+        private Font _boldFont;
+        private Font _regularFont;
+
+        /// <summary>
         /// Formats every cell of the results grid. Photo, Description and Color get their own
         /// display values. Every non-Color cell is then styled by the row's IsNew flag, so unread
         /// listings show bold on a light steel blue background.
@@ -65,8 +71,8 @@ namespace RalsaRen
                             // source size or aspect ratio.
                             Bitmap bm = new Bitmap(65, 53);
 
-                            Graphics graph = Graphics.FromImage(bm);
-                            graph.DrawImage(image, 0, 0, 65, 53);
+                            using (Graphics graph = Graphics.FromImage(bm))
+                                graph.DrawImage(image, 0, 0, 65, 53);
 
                             // Image.FromFile keeps the file locked while the Image is alive.
                             // Disposing it once it has been copied into the bitmap releases the
@@ -130,12 +136,14 @@ namespace RalsaRen
                 {
                     e.CellStyle.BackColor = Color.LightSteelBlue;
                     e.CellStyle.ForeColor = Color.Black;
-                    e.CellStyle.Font = new Font(e.CellStyle.Font, FontStyle.Bold);
+                    if (_boldFont == null) _boldFont = new Font(e.CellStyle.Font, FontStyle.Bold);
+                    e.CellStyle.Font = _boldFont;
                     e.FormattingApplied = true;
                 }
                 else
                 {
-                    e.CellStyle.Font = new Font(e.CellStyle.Font, FontStyle.Regular);
+                    if (_regularFont == null) _regularFont = new Font(e.CellStyle.Font, FontStyle.Regular);
+                    e.CellStyle.Font = _regularFont;
                     e.FormattingApplied = true;
                 }
             }
@@ -363,7 +371,7 @@ namespace RalsaRen
                 {
                     try
                     {
-                        if (rowIndex > dataGridView1.Rows.Count)
+                        if (rowIndex >= dataGridView1.Rows.Count)
                             return;
 
                         // The new-vehicle count of the row's query is decreased before IsNew is
@@ -492,7 +500,8 @@ namespace RalsaRen
             { }
             finally
             {
-                if (detailThread != null)
+                // A later click may already have put a new fetch in the field.
+                if (detailThread == Thread.CurrentThread)
                     detailThread = null;
             }
         }
@@ -731,7 +740,7 @@ namespace RalsaRen
 
             // The border is drawn at Width-1 and Height-1 because DrawRectangle covers one pixel
             // beyond its size.
-            g.DrawRectangle(new Pen(Color.Black), 0, 0, this.Width - 1, this.Height - 1);
+            g.DrawRectangle(Pens.Black, 0, 0, this.Width - 1, this.Height - 1);
         }
 
         protected override void OnLoad(EventArgs e)
@@ -750,8 +759,9 @@ namespace RalsaRen
 
             // The dark vertical line at x=31 separates the first 31 pixels from the rest of the
             // grid. A light line is drawn across the top edge.
-            g.DrawLine(new Pen(Color.Black), 31, 0, 31, tgvSearch.Height);
-            g.DrawLine(new Pen(Color.FromArgb(239, 235, 231)), 0, 0, tgvSearch.Width , 0);
+            g.DrawLine(Pens.Black, 31, 0, 31, tgvSearch.Height);
+            using (Pen topPen = new Pen(Color.FromArgb(239, 235, 231)))
+                g.DrawLine(topPen, 0, 0, tgvSearch.Width , 0);
         }
 
         #endregion

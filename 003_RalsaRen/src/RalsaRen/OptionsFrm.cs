@@ -437,7 +437,7 @@ namespace RalsaRen {
             // 
             // ofdSound
             // 
-            this.ofdSound.Filter = "*.wav|";
+            this.ofdSound.Filter = "*.wav|*.wav";
             // 
             // chkDeleteCars
             // 
@@ -508,25 +508,23 @@ namespace RalsaRen {
                 // If this load fails, dom keeps no document element, so SaveSettings throws on its
                 // first line and neither the file nor AppSettings changes.
                 dom.Load(PathUtil.GetRealPath("settings.xml"));
-                // Each read depends on the one before it: the first missing node or unparsable
-                // value throws, the empty catch swallows it, and every control after that keeps
-                // its designer default (30 seconds, unchecked, empty path). A parsed number
-                // outside the 30–100000 range also throws here, because the NumericUpDown Value
-                // setter rejects it.
-                nudVeryHigh.Value = decimal.Parse(dom.DocumentElement.SelectSingleNode("setting[@Key='very_high_priority']").Attributes["Value"].Value);
-                nudHigh.Value = decimal.Parse(dom.DocumentElement.SelectSingleNode("setting[@Key='high_priority']").Attributes["Value"].Value);
-                nudMedium.Value = decimal.Parse(dom.DocumentElement.SelectSingleNode("setting[@Key='medium_priority']").Attributes["Value"].Value);
-                nudLow.Value = decimal.Parse(dom.DocumentElement.SelectSingleNode("setting[@Key='low_priority']").Attributes["Value"].Value);
-                txtSound.Text = dom.DocumentElement.SelectSingleNode("setting[@Key='sound']").Attributes["Value"].Value;
-                chkShowHints.Checked = bool.Parse(dom.DocumentElement.SelectSingleNode("setting[@Key='show_hints']").Attributes["Value"].Value);
-                chkBringToFront.Checked = bool.Parse(dom.DocumentElement.SelectSingleNode("setting[@Key='bring_to_front']").Attributes["Value"].Value);
-                chkDeleteCars.Checked = bool.Parse(dom.DocumentElement.SelectSingleNode("setting[@Key='delete_cars']").Attributes["Value"].Value);
             }
             catch {
             }
+            // Each read stands alone: a missing node, an unparsable value or a number outside the
+            // 30–100000 range of the NumericUpDown leaves only its own control at the designer
+            // default.
+            try { nudVeryHigh.Value = decimal.Parse(dom.DocumentElement.SelectSingleNode("setting[@Key='very_high_priority']").Attributes["Value"].Value); } catch { }
+            try { nudHigh.Value = decimal.Parse(dom.DocumentElement.SelectSingleNode("setting[@Key='high_priority']").Attributes["Value"].Value); } catch { }
+            try { nudMedium.Value = decimal.Parse(dom.DocumentElement.SelectSingleNode("setting[@Key='medium_priority']").Attributes["Value"].Value); } catch { }
+            try { nudLow.Value = decimal.Parse(dom.DocumentElement.SelectSingleNode("setting[@Key='low_priority']").Attributes["Value"].Value); } catch { }
+            try { txtSound.Text = dom.DocumentElement.SelectSingleNode("setting[@Key='sound']").Attributes["Value"].Value; } catch { }
+            try { chkShowHints.Checked = bool.Parse(dom.DocumentElement.SelectSingleNode("setting[@Key='show_hints']").Attributes["Value"].Value); } catch { }
+            try { chkBringToFront.Checked = bool.Parse(dom.DocumentElement.SelectSingleNode("setting[@Key='bring_to_front']").Attributes["Value"].Value); } catch { }
+            try { chkDeleteCars.Checked = bool.Parse(dom.DocumentElement.SelectSingleNode("setting[@Key='delete_cars']").Attributes["Value"].Value); } catch { }
         }
 
-        private void SaveSettings() {
+        private bool SaveSettings() {
             try {
                 // Each node is written before its AppSettings field is set, and the file is saved
                 // only at the end. A missing node part way through leaves AppSettings partly
@@ -551,8 +549,12 @@ namespace RalsaRen {
                 AppSettings.ShowHints = chkShowHints.Checked;
                 AppSettings.BringToFront = chkBringToFront.Checked;
                 dom.Save(PathUtil.GetRealPath("settings.xml"));
+                return true;
             }
-            catch {
+            catch (Exception ex) {
+                // The dialog stays open, so the user knows that nothing was saved.
+                MessageBox.Show(ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
             }
         }
 
@@ -561,8 +563,8 @@ namespace RalsaRen {
         }
 
         private void btnOK_Click(object sender, System.EventArgs e) {
-            SaveSettings();
-            Close();
+            if (SaveSettings())
+                Close();
         }
 
         private void btnCancel_Click(object sender, System.EventArgs e) {

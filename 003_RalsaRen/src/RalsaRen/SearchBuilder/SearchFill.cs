@@ -208,9 +208,9 @@ namespace RalsaRen.SearchBuilder
                     foreach (XmlNode siteNode in _sites.SelectNodes("site"))
                     {
                         // Matches the SiteID as a whole entry in the comma list: first ("5,"),
-                        // middle (",5,") or last (",5"). A list with a single ID and no comma
-                        // matches none of these, so no check box is added for it.
-                        if (groupNode.Attributes["SiteIDList"].Value.StartsWith(string.Format("{0},", siteNode.Attributes["SiteID"].Value)) ||
+                        // middle (",5,"), last (",5") or the only one ("5").
+                        if (groupNode.Attributes["SiteIDList"].Value.Equals(siteNode.Attributes["SiteID"].Value) ||
+                            groupNode.Attributes["SiteIDList"].Value.StartsWith(string.Format("{0},", siteNode.Attributes["SiteID"].Value)) ||
                             groupNode.Attributes["SiteIDList"].Value.IndexOf(string.Format(",{0},", siteNode.Attributes["SiteID"].Value)) > 0 ||
                             groupNode.Attributes["SiteIDList"].Value.EndsWith(string.Format(",{0}", siteNode.Attributes["SiteID"].Value)))
                         {
@@ -307,7 +307,7 @@ namespace RalsaRen.SearchBuilder
                                 if (map != null)
                                 {
                                     string baseName = map.Attributes["BaseName"].Value;
-                                    if (_tlpInitial.Controls[group.Name].Controls[baseName] != null)
+                                    if (_tlpInitial.Controls[group.Name] != null && _tlpInitial.Controls[group.Name].Controls[baseName] != null)
                                     {
                                         switch (elementNode.Attributes["Type"].Value)
                                         {
@@ -488,10 +488,13 @@ namespace RalsaRen.SearchBuilder
                             if (elementBuilt)
                             {
                                 string[] criterias = _queryString.Split('&');
+                                // Matched as in the first pass: the QueryString attribute or
+                                // the Name, without regard to case.
+                                string criteriaName = dependencyNode.Attributes["QueryString"] != null ? dependencyNode.Attributes["QueryString"].Value : dependencyNode.Attributes["Name"].Value;
                                 foreach (string criteria in criterias)
-                                    if (criteria.Split('=')[0].Equals(dependencyNode.Attributes["Name"].Value))
+                                    if (criteria.Split('=')[0].ToLower().Equals(criteriaName.ToLower()))
                                     {
-                                        SearchUtil.CBSelectByValue(group.Controls[criteria.Split('=')[0]] as ASComboBox, criteria.Split('=')[1]);
+                                        SearchUtil.CBSelectByValue(group.Controls[dependencyNode.Attributes["Name"].Value] as ASComboBox, criteria.Split('=')[1]);
                                         break;
                                     }
                             }
