@@ -419,10 +419,11 @@ namespace RalsaRen
 			{
 				return;
 			}
+			string filePath = String.Format("{0}\\settings.xml", System.IO.Path.GetDirectoryName(Application.ExecutablePath));
 			// Read again, so that what OK saved since the dialog loaded is kept.
-			dom.Load(String.Format("{0}\\settings.xml", System.IO.Path.GetDirectoryName(Application.ExecutablePath)));
+			dom.Load(filePath);
 			dom.DocumentElement.SelectSingleNode("setting[@Key='language']").Attributes["Value"].Value = language;
-            dom.Save(String.Format("{0}\\settings.xml", System.IO.Path.GetDirectoryName(Application.ExecutablePath)));
+            dom.Save(filePath);
 		}
 
 		private void LogonDialog_Load(object sender, System.EventArgs e)
