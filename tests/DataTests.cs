@@ -7,7 +7,7 @@ using Xunit;
 namespace RalsaRen.Tests
 {
     /// <summary>
-    /// DataUtil writes and DataUtil1 reads, on a Data\Data.mdb that OpenAppConnection creates.
+    /// DataUtil writes and DataUtil reads, on a Data\Data.mdb that OpenAppConnection creates.
     /// </summary>
     public class DataTests
     {
@@ -79,27 +79,27 @@ namespace RalsaRen.Tests
             DataUtil.InsertVehicleDetailPicture(detailID, "http://www.autolist.example/pic/A1_2.jpg");
 
             // As MainFrm_Load reads them.
-            QueryGroup qg = Assert.Single(DataUtil1.GetQueryGroups());
+            QueryGroup qg = Assert.Single(DataUtil.GetQueryGroups());
             Assert.Equal(saved.QueryGroupID, qg.QueryGroupID);
             Assert.Equal("make=Golf", qg.QueryString);
             Assert.Equal("1,2", qg.Sites);
             Assert.Equal(QueryPriority.High, qg.Priority);
-            List<Query> queries = DataUtil1.GetQueriesByQueryGroupID(qg.QueryGroupID);
+            List<Query> queries = DataUtil.GetQueriesByQueryGroupID(qg.QueryGroupID);
             Assert.Equal(2, queries.Count);
             Assert.Equal(SiteUrl + "2", queries[1].Url);
             Assert.Equal(2, queries[1].SiteID);
             Assert.Equal(AppSettings.MaxResults, queries[1].MaxResults);
             Assert.Equal("site 2", queries[1].SearchCriteria);
 
-            CarList first = DataUtil1.GetVehiclesByQueryID(queries[0].QueryID, "#ff0000");
+            CarList first = DataUtil.GetVehiclesByQueryID(queries[0].QueryID, "#ff0000");
             Assert.Single(first);
             Assert.Equal(carID.ToString(), first[0].CarListItemID);
             Assert.Equal("Images/cars/A1.jpg", first[0].PictureLink);
             Assert.Equal(633000000000000000L, first[0].DateAdded);
             Assert.False(first[0].Hidden);
-            Assert.Equal(2, DataUtil1.GetVehiclesByQueryID(queries[1].QueryID, "#00ff00").Count);
+            Assert.Equal(2, DataUtil.GetVehiclesByQueryID(queries[1].QueryID, "#00ff00").Count);
 
-            CarDetail detail = Assert.Single(DataUtil1.GetVehicleDetailsByVehicleID(carID));
+            CarDetail detail = Assert.Single(DataUtil.GetVehicleDetailsByVehicleID(carID));
             Assert.Equal("Dealer, 0123", detail.Contact);
             Detail power = Assert.Single(Assert.Single(detail.Sections).Details);
             Assert.Equal("Power", power.Name);
@@ -126,24 +126,24 @@ namespace RalsaRen.Tests
             DataUtil.UpdateQueryGroupPriority(qg.QueryGroupID, QueryPriority.Low);
             DataUtil.UpdateQueryPriority(queryID, QueryPriority.VeryHigh);
             DataUtil.UpdateQuery(queryID, "site 1 - Polo", SiteUrl + "Polo");
-            QueryGroup read = Assert.Single(DataUtil1.GetQueryGroups());
+            QueryGroup read = Assert.Single(DataUtil.GetQueryGroups());
             Assert.Equal("Polo", read.SearchCriteria);
             Assert.Equal("make=Golf", read.QueryString);
             Assert.Equal("2", read.Sites);
             Assert.Equal(QueryPriority.Low, read.Priority);
-            Query q = DataUtil1.GetQueriesByQueryGroupID(qg.QueryGroupID)[0];
+            Query q = DataUtil.GetQueriesByQueryGroupID(qg.QueryGroupID)[0];
             Assert.Equal(QueryPriority.VeryHigh, q.Priority);
             Assert.Equal(SiteUrl + "Polo", q.Url);
 
             DataUtil.HideVehicleByVehicleID(hiddenCar);
-            CarList cars = DataUtil1.GetVehiclesByQueryID(queryID, "");
+            CarList cars = DataUtil.GetVehiclesByQueryID(queryID, "");
             Assert.True(cars[0].Hidden);
             Assert.False(cars[1].Hidden);
             DataUtil.HideVehiclesByQueryID(queryID);
-            Assert.True(DataUtil1.GetVehiclesByQueryID(queryID, "")[1].Hidden);
-            Assert.False(DataUtil1.GetVehiclesByQueryID(qg.QueryList[1].QueryID, "")[0].Hidden);
+            Assert.True(DataUtil.GetVehiclesByQueryID(queryID, "")[1].Hidden);
+            Assert.False(DataUtil.GetVehiclesByQueryID(qg.QueryList[1].QueryID, "")[0].Hidden);
             DataUtil.HideVehicles();
-            Assert.True(DataUtil1.GetVehiclesByQueryID(qg.QueryList[1].QueryID, "")[0].Hidden);
+            Assert.True(DataUtil.GetVehiclesByQueryID(qg.QueryList[1].QueryID, "")[0].Hidden);
         }
 
         [Fact]
@@ -156,16 +156,16 @@ namespace RalsaRen.Tests
 
             // Vehicles only: the query stays, the car's detail goes with it.
             DataUtil.DeleteVehiclesByQueryID(qg.QueryList[0].QueryID);
-            Assert.Empty(DataUtil1.GetVehiclesByQueryID(qg.QueryList[0].QueryID, ""));
-            Assert.Empty(DataUtil1.GetVehicleDetailsByVehicleID(carID));
-            Assert.Equal(2, DataUtil1.GetQueriesByQueryGroupID(qg.QueryGroupID).Count);
+            Assert.Empty(DataUtil.GetVehiclesByQueryID(qg.QueryList[0].QueryID, ""));
+            Assert.Empty(DataUtil.GetVehicleDetailsByVehicleID(carID));
+            Assert.Equal(2, DataUtil.GetQueriesByQueryGroupID(qg.QueryGroupID).Count);
 
             DataUtil.DeleteQueryByQueryID(qg.QueryList[1].QueryID);
-            Assert.Single(DataUtil1.GetQueriesByQueryGroupID(qg.QueryGroupID));
-            Assert.Empty(DataUtil1.GetVehiclesByQueryID(qg.QueryList[1].QueryID, ""));
+            Assert.Single(DataUtil.GetQueriesByQueryGroupID(qg.QueryGroupID));
+            Assert.Empty(DataUtil.GetVehiclesByQueryID(qg.QueryList[1].QueryID, ""));
 
             DataUtil.DeleteQueryGroupByQueryGroupID(qg.QueryGroupID);
-            Assert.Empty(DataUtil1.GetQueryGroups());
+            Assert.Empty(DataUtil.GetQueryGroups());
         }
     }
 }

@@ -204,7 +204,7 @@ namespace RalsaRen.Tests
             // b1 is stored already: it keeps its id and is neither stored nor shown twice.
             Assert.Equal(DataUtil.GetVehicleID(q2.QueryID, "b1").ToString(), cl[0].CarListItemID);
             Assert.Equal(DataUtil.GetVehicleID(q2.QueryID, "n1").ToString(), cl[1].CarListItemID);
-            Assert.Equal(2, DataUtil1.GetVehiclesByQueryID(q2.QueryID, "").Count);
+            Assert.Equal(2, DataUtil.GetVehiclesByQueryID(q2.QueryID, "").Count);
             Assert.Equal(new List<string> { "b1", "n1" }, frm.GetCarIDList(q2.QueryID));
             Assert.Equal(4500, Cars(frm, "OriginalCarID = 'n1'")[0]["Pr"]);
             // The alert brings the window back from the tray.
@@ -231,7 +231,7 @@ namespace RalsaRen.Tests
             Assert.Equal("Dealer X", a1["Contact"]);
             // Nothing fetched, nothing stored again.
             Assert.Null(F(frm, "detailThread"));
-            Assert.Single(DataUtil1.GetVehicleDetailsByVehicleID(int.Parse(a1["CarID"].ToString())));
+            Assert.Single(DataUtil.GetVehicleDetailsByVehicleID(int.Parse(a1["CarID"].ToString())));
             Close(frm, qg);
         }
 
@@ -256,7 +256,7 @@ namespace RalsaRen.Tests
             Set(frm, "_clickedQuery", q2);
             AnswerYes(frm, "cmsQuery_miClear_Click");
             Assert.True((bool)Cars(frm, "OriginalCarID = 'b1'")[0]["Hidden"]);
-            Assert.True(DataUtil1.GetVehiclesByQueryID(q2.QueryID, "")[0].Hidden);
+            Assert.True(DataUtil.GetVehiclesByQueryID(q2.QueryID, "")[0].Hidden);
             Assert.Equal("0/0", tgv.Nodes[0].Nodes[1].Cells[2].Value);
             Assert.Equal(1, VisibleRows(frm));
 
@@ -266,7 +266,7 @@ namespace RalsaRen.Tests
             Assert.Empty((List<QueryGroup>)F(frm, "qgList"));
             Assert.Empty(Cars(frm, ""));
             Assert.Same(F(frm, "tpSearch"), ((TabControl)F(frm, "tcMain")).SelectedTab);
-            Pump(delegate { return DataUtil1.GetQueryGroups().Count == 0; });
+            Pump(delegate { return DataUtil.GetQueryGroups().Count == 0; });
             Close(frm, qg);
         }
 
@@ -301,7 +301,7 @@ namespace RalsaRen.Tests
 
             AnswerYes(frm, "cmsList_tsmDelete_Click");
 
-            Assert.True(DataUtil1.GetVehiclesByQueryID(qg.QueryList[1].QueryID, "")[0].Hidden);
+            Assert.True(DataUtil.GetVehiclesByQueryID(qg.QueryList[1].QueryID, "")[0].Hidden);
             Assert.False(b1.Visible);
             Assert.Equal(1, VisibleRows(frm));
             Close(frm, qg);
@@ -337,15 +337,15 @@ namespace RalsaRen.Tests
             Set(frm, "_clickedQueryGroup", qg);
             Call(frm, "cmsQuery_miPriority_miLow_Click", EventArgs.Empty);
             Assert.Equal(AppSettings.QueryLowPriority * 1000, qg.QueryList[1].Interval);
-            Assert.Equal(QueryPriority.Low, DataUtil1.GetQueryGroups()[0].Priority);
+            Assert.Equal(QueryPriority.Low, DataUtil.GetQueryGroups()[0].Priority);
 
             Set(frm, "_clickedQueryGroup", null);
             Set(frm, "_clickedQuery", qg.QueryList[0]);
             Call(frm, "cmsQuery_miPriority_miHigh_Click", EventArgs.Empty);
-            List<Query> saved = DataUtil1.GetQueriesByQueryGroupID(qg.QueryGroupID);
+            List<Query> saved = DataUtil.GetQueriesByQueryGroupID(qg.QueryGroupID);
             Assert.Equal(QueryPriority.High, saved[0].Priority);
             Assert.Equal(QueryPriority.Low, saved[1].Priority);
-            Assert.Equal(QueryPriority.Low, DataUtil1.GetQueryGroups()[0].Priority);
+            Assert.Equal(QueryPriority.Low, DataUtil.GetQueryGroups()[0].Priority);
             Close(frm, qg);
         }
 

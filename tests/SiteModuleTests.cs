@@ -158,8 +158,8 @@ namespace RalsaRen.Tests
 
             // Two private and two dealer offers of VW, their pictures downloaded.
             WaitFor(() => Cars.Select("PhotoLink NOT LIKE 'http%'").Length == 4);
-            QueryGroup qg = Assert.Single(DataUtil1.GetQueryGroups());
-            Assert.Equal(2, DataUtil1.GetQueriesByQueryGroupID(qg.QueryGroupID).Count);
+            QueryGroup qg = Assert.Single(DataUtil.GetQueryGroups());
+            Assert.Equal(2, DataUtil.GetQueriesByQueryGroupID(qg.QueryGroupID).Count);
             TreeGridView tgvSearch = Find<TreeGridView>(_frm, "tgvSearch");
             Assert.Equal(2, tgvSearch.Nodes[0].Nodes.Count);
             WaitFor(() => "0/4".Equals(tgvSearch.Nodes[0].Cells[2].Value));
@@ -220,7 +220,7 @@ namespace RalsaRen.Tests
             DataRow dropped = Cars.Select("FullDescription IS NULL")[0];
             Assert.Contains("<td class=\"name\">Kilometerstand</td><td>", shown["FullDescription"].ToString());
             Assert.Contains("{make}", shown["FullDescription"].ToString());
-            CarDetail stored = Assert.Single(DataUtil1.GetVehicleDetailsByVehicleID(int.Parse(shown["CarID"].ToString())));
+            CarDetail stored = Assert.Single(DataUtil.GetVehicleDetailsByVehicleID(int.Parse(shown["CarID"].ToString())));
             Assert.Equal(shown["Contact"], stored.Contact);
             Assert.Contains("Telefon", stored.Contact);
             Assert.Equal(new string[] { "Technische Daten", "Ausstattung" }, stored.Sections.ConvertAll(s => s.DetailSectionName).ToArray());
@@ -238,7 +238,7 @@ namespace RalsaRen.Tests
             }
             WaitFor(() => Field("detailThread") == null);
             Assert.Equal(DBNull.Value, dropped["FullDescription"]);
-            Assert.Empty(DataUtil1.GetVehicleDetailsByVehicleID(int.Parse(dropped["CarID"].ToString())));
+            Assert.Empty(DataUtil.GetVehicleDetailsByVehicleID(int.Parse(dropped["CarID"].ToString())));
         }
 
         [Fact]

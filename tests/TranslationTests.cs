@@ -66,7 +66,7 @@ namespace RalsaRen.Tests
                 frm.Show();
                 // As TranslateDetails does for the selected car once the page's language list
                 // says "en": the first stored detail, translated on a worker thread.
-                CarDetail cd = DataUtil1.GetVehicleDetailsByVehicleID(vehicleID)[0];
+                CarDetail cd = DataUtil.GetVehicleDetailsByVehicleID(vehicleID)[0];
                 Thread translate = new Thread(new ParameterizedThreadStart(delegate(object param)
                 {
                     typeof(MainFrm).GetMethod("TranslateVehicleDetail", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { param });

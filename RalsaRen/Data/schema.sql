@@ -1,5 +1,5 @@
 -- Schema of Data\Data.mdb, applied by DataUtil.OpenAppConnection when the file is missing.
--- Each table holds exactly the columns that DataUtil1 reads and DataUtil writes.
+-- Each table holds exactly the columns that DataUtil reads and writes.
 CREATE TABLE QueryGroup (
     QueryGroupID INTEGER PRIMARY KEY AUTOINCREMENT,
     SearchCriteria TEXT,

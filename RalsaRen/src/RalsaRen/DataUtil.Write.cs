@@ -7,9 +7,9 @@ namespace RalsaRen
 {
     /// <summary>
     /// Writes saved searches and found vehicles over the shared AppSettings.AppConnection, which
-    /// DataUtil1 reads. Worker threads write too, so every call holds the connection's lock.
+    /// DataUtil.Read.cs reads. Worker threads write too, so every call holds the connection's lock.
     /// </summary>
-    static class DataUtil
+    static partial class DataUtil
     {
         #region Connection
 

@@ -165,7 +165,7 @@ namespace RalsaRen
                 // description is shown or fetched.
                 int queryID = int.Parse(dataGridView1["CarID", e.RowIndex].Value.ToString());
 
-                foreach (CarDetail detail in DataUtil1.GetVehicleDetailsByVehicleID(queryID))
+                foreach (CarDetail detail in DataUtil.GetVehicleDetailsByVehicleID(queryID))
                     AddDetail(queryID.ToString(), detail);
 
                 string description = dataGridView1["FullDescription", e.RowIndex].Value.ToString();
@@ -244,7 +244,7 @@ namespace RalsaRen
             if (dataGridView1.SelectedRows.Count > 0 && dataGridView1.SelectedRows[0].Index >= 0 && dataGridView1.SelectedRows[0].Index < dataGridView1.Rows.Count &&
                 int.TryParse(dataGridView1["CarID", dataGridView1.SelectedRows[0].Index].Value.ToString(), out vehicleID))
             {
-                foreach (CarDetail cd in DataUtil1.GetVehicleDetailsByVehicleID(vehicleID))
+                foreach (CarDetail cd in DataUtil.GetVehicleDetailsByVehicleID(vehicleID))
                 {
                     Thread translate = new Thread(new ParameterizedThreadStart(TranslateVehicleDetail));
 

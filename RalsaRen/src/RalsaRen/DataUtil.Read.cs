@@ -11,7 +11,7 @@ namespace RalsaRen
     /// Reads saved searches and found vehicles over the shared AppSettings.AppConnection. Each
     /// method closes only its own reader and leaves the connection open for the next call.
     /// </summary>
-    class DataUtil1
+    static partial class DataUtil
     {
         public static List<QueryGroup> GetQueryGroups()
         {

@@ -93,15 +93,15 @@ namespace RalsaRen
             dataGridView1.AutoGenerateColumns = false;
             dataGridView1.DataSource = bs;
 
-            foreach (QueryGroup qg in DataUtil1.GetQueryGroups())
+            foreach (QueryGroup qg in DataUtil.GetQueryGroups())
             {
                 int totalItems = 0;
-                foreach (Query q in DataUtil1.GetQueriesByQueryGroupID(qg.QueryGroupID))
+                foreach (Query q in DataUtil.GetQueriesByQueryGroupID(qg.QueryGroupID))
                 {
                     // Each query takes its colour from its site's entry in the config, and every
                     // SiteID is expected to have a site node.
                     string color = _configuration.DocumentElement.SelectSingleNode(string.Format("sites/site[@SiteID='{0}']", q.SiteID)).Attributes["Color"].Value;
-                    CarList clist = DataUtil1.GetVehiclesByQueryID(q.QueryID, color);
+                    CarList clist = DataUtil.GetVehiclesByQueryID(q.QueryID, color);
                     totalItems += clist.Count;
                     q.TotalItems = clist.Count;
                     q.UIForm = this;
