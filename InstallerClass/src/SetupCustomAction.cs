@@ -71,7 +71,7 @@ namespace InstallerClass
             {
                 var installPath = (string) key.GetValue("InstallPath");
 
-                var destFilename = string.Empty;
+                var backupFilename = string.Empty;
 
                 if (Directory.Exists(installPath))
                 {
@@ -79,32 +79,32 @@ namespace InstallerClass
 
                     // Paths are joined by plain concatenation, so both folders must end in a
                     // backslash: "C:\App\" gives "C:\App\Data\Data.mdb.bak".
-                    destFilename = string.Format(@"{0}Data\Data.mdb.bak", installPath);
+                    backupFilename = string.Format(@"{0}Data\Data.mdb.bak", installPath);
 
                     var targetFilename = string.Format(@"{0}Data\Data.mdb", Context.Parameters["targetDir"]);
 
-                    if (File.Exists(destFilename))
+                    if (File.Exists(backupFilename))
                     {
-                        File.Copy(destFilename, targetFilename, true);
+                        File.Copy(backupFilename, targetFilename, true);
 
                         // Removing the backup after copying keeps a later install from restoring
                         // it again.
-                        File.Delete(destFilename);
+                        File.Delete(backupFilename);
                     }
 
                     #endregion
 
                     #region Settings
 
-                    destFilename = string.Format(@"{0}Settings.xml.bak", installPath);
+                    backupFilename = string.Format(@"{0}Settings.xml.bak", installPath);
 
                     targetFilename = string.Format(@"{0}settings.xml", Context.Parameters["targetDir"]);
 
-                    if (File.Exists(destFilename))
+                    if (File.Exists(backupFilename))
                     {
-                        File.Copy(destFilename, targetFilename, true);
+                        File.Copy(backupFilename, targetFilename, true);
 
-                        File.Delete(destFilename);
+                        File.Delete(backupFilename);
                     }
 
                     #endregion

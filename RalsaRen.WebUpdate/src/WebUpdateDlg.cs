@@ -21,7 +21,6 @@ namespace RalsaRen.WebUpdate
 
     public static string GetMD5Hash(string pathName)
     {
-      string strResult = "";
       string strHashData = "";
 
       byte[] arrbytHashValue;
@@ -33,8 +32,7 @@ namespace RalsaRen.WebUpdate
       oFileStream.Close();
       strHashData = System.BitConverter.ToString(arrbytHashValue);
       strHashData = strHashData.Replace("-", "");
-      strResult = strHashData;
-      return strResult;
+      return strHashData;
     }
 
     private static FileStream GetFileStream(string pathName)
@@ -76,11 +74,11 @@ namespace RalsaRen.WebUpdate
       WebClient webClient = new WebClient();
       try
       {
-        string[] applicationFiles = Directory.GetFiles(Application.StartupPath, "*.ToDelete", SearchOption.AllDirectories);
+        string[] filesToDelete = Directory.GetFiles(Application.StartupPath, "*.ToDelete", SearchOption.AllDirectories);
 
-        foreach (string applicationFile in applicationFiles)
+        foreach (string fileToDelete in filesToDelete)
         {
-          File.Delete(applicationFile);
+          File.Delete(fileToDelete);
         }
 
         string autoUpdateFile = webClient.DownloadString(string.Format("{0}update.txt", baseUrl));
@@ -225,8 +223,8 @@ namespace RalsaRen.WebUpdate
                   if (Path.GetExtension(parameters[0]).ToLower() == ".exe" | Path.GetExtension(parameters[0]).ToLower() == ".dll")
                   {
                     upgrade =
-                      Convert.ToBoolean((new Version(parameters[1].Trim()) >
-                                         new Version(FileVersionInfo.GetVersionInfo(origFilename).FileVersion)));
+                      (new Version(parameters[1].Trim()) >
+                       new Version(FileVersionInfo.GetVersionInfo(origFilename).FileVersion));
                   }
                   else
                   {

@@ -8,11 +8,11 @@ namespace RalsaRen
         /// <summary>
         /// Uses the thread's UI culture. An unknown key returns null.
         /// </summary>
-        public static string GetResourceString(string idf)
+        public static string GetResourceString(string key)
         {
             ResourceManager rm = new ResourceManager("RalsaRen.Resources.RalsaRen", typeof(MainFrm).Assembly);
             
-            return rm.GetString(idf, Thread.CurrentThread.CurrentUICulture);
+            return rm.GetString(key, Thread.CurrentThread.CurrentUICulture);
             
         }
     }

@@ -17,32 +17,32 @@ namespace RalsaRen
         {
             List<QueryGroup> queryGroups = new List<QueryGroup>();
 
-            SqliteCommand oleCommand = new SqliteCommand();
+            SqliteCommand command = new SqliteCommand();
 
-            oleCommand.Connection = AppSettings.AppConnection;
+            command.Connection = AppSettings.AppConnection;
 
-            oleCommand.CommandText = "SELECT [QueryGroupID], [SearchCriteria], [QueryString], [Sites], [Priority], [Category] FROM QueryGroup";
+            command.CommandText = "SELECT [QueryGroupID], [SearchCriteria], [QueryString], [Sites], [Priority], [Category] FROM QueryGroup";
 
-            SqliteDataReader oleReader = oleCommand.ExecuteReader();
+            SqliteDataReader reader = command.ExecuteReader();
 
-            while (oleReader.Read())
+            while (reader.Read())
             {
                 QueryGroup qg = new QueryGroup();
                 // int.Parse throws on a null or non-numeric ID, unlike the text columns below,
                 // which fall back to empty.
-                qg.QueryGroupID = int.Parse(oleReader["QueryGroupID"].ToString());
-                qg.SearchCriteria = (oleReader.IsDBNull(1)) ? String.Empty : oleReader["SearchCriteria"].ToString();
-                qg.QueryString = (oleReader.IsDBNull(2)) ? String.Empty : oleReader["QueryString"].ToString();
-                qg.Sites = (oleReader.IsDBNull(3)) ? String.Empty : oleReader["Sites"].ToString();
+                qg.QueryGroupID = int.Parse(reader["QueryGroupID"].ToString());
+                qg.SearchCriteria = (reader.IsDBNull(1)) ? String.Empty : reader["SearchCriteria"].ToString();
+                qg.QueryString = (reader.IsDBNull(2)) ? String.Empty : reader["QueryString"].ToString();
+                qg.Sites = (reader.IsDBNull(3)) ? String.Empty : reader["Sites"].ToString();
                 // A null or "-1" Priority means Normal. Any other value goes to Enum.Parse, which
                 // accepts a member name or a number; an unknown name throws.
-                qg.Priority = (oleReader.IsDBNull(4) || oleReader["Priority"].ToString().Equals("-1")) ? QueryPriority.Medium : (QueryPriority)Enum.Parse(typeof(QueryPriority), oleReader["Priority"].ToString());
+                qg.Priority = (reader.IsDBNull(4) || reader["Priority"].ToString().Equals("-1")) ? QueryPriority.Medium : (QueryPriority)Enum.Parse(typeof(QueryPriority), reader["Priority"].ToString());
                 // No null check is needed here: a DBNull value's ToString() is an empty string.
-                qg.Category = oleReader["Category"].ToString();
+                qg.Category = reader["Category"].ToString();
                 queryGroups.Add(qg);
             }
 
-            oleReader.Close();
+            reader.Close();
 
             return queryGroups;
         }
@@ -51,38 +51,38 @@ namespace RalsaRen
         {
             List<Query> queries = new List<Query>();
 
-            SqliteCommand oleCommand = new SqliteCommand();
+            SqliteCommand command = new SqliteCommand();
 
-            oleCommand.Connection = AppSettings.AppConnection;
+            command.Connection = AppSettings.AppConnection;
 
-            oleCommand.CommandText = string.Format("SELECT [QueryID], [Url], [Priority], [SearchCriteria], [Interval], [MaxResults], [QueryGroupID], [SiteID], [Category] FROM Query WHERE QueryGroupID = {0}", queryGroupID);
+            command.CommandText = string.Format("SELECT [QueryID], [Url], [Priority], [SearchCriteria], [Interval], [MaxResults], [QueryGroupID], [SiteID], [Category] FROM Query WHERE QueryGroupID = {0}", queryGroupID);
 
-            SqliteDataReader oleReader = oleCommand.ExecuteReader();
+            SqliteDataReader reader = command.ExecuteReader();
 
-            while (oleReader.Read())
+            while (reader.Read())
             {
-                string url = (oleReader.IsDBNull(1)) ? String.Empty : oleReader["Url"].ToString();
+                string url = (reader.IsDBNull(1)) ? String.Empty : reader["Url"].ToString();
                 // Rows whose Url no module accepts are dropped, so the list can be shorter than
                 // the row count.
                 object module = MainFrm.GetModule(url);
                 if (module != null)
                 {
                     Query q = new Query(url, (IProcessor)module);
-                    q.QueryID = int.Parse(oleReader["QueryID"].ToString());
-                    q.SearchCriteria = (oleReader.IsDBNull(3)) ? String.Empty : oleReader["SearchCriteria"].ToString();
+                    q.QueryID = int.Parse(reader["QueryID"].ToString());
+                    q.SearchCriteria = (reader.IsDBNull(3)) ? String.Empty : reader["SearchCriteria"].ToString();
                     // Interval, MaxResults, QueryGroupID and SiteID must be non-null numbers or
                     // the whole load throws.
-                    q.Interval = int.Parse(oleReader["Interval"].ToString());
-                    q.MaxResults = int.Parse(oleReader["MaxResults"].ToString());
-                    q.QueryGroupID = int.Parse(oleReader["QueryGroupID"].ToString());
-                    q.SiteID = int.Parse(oleReader["SiteID"].ToString());
-                    q.Priority = (oleReader.IsDBNull(2) || oleReader["Priority"].ToString().Equals("-1")) ? QueryPriority.Medium : (QueryPriority)Enum.Parse(typeof(QueryPriority), oleReader["Priority"].ToString());
-                    q.Category = oleReader["Category"].ToString();
+                    q.Interval = int.Parse(reader["Interval"].ToString());
+                    q.MaxResults = int.Parse(reader["MaxResults"].ToString());
+                    q.QueryGroupID = int.Parse(reader["QueryGroupID"].ToString());
+                    q.SiteID = int.Parse(reader["SiteID"].ToString());
+                    q.Priority = (reader.IsDBNull(2) || reader["Priority"].ToString().Equals("-1")) ? QueryPriority.Medium : (QueryPriority)Enum.Parse(typeof(QueryPriority), reader["Priority"].ToString());
+                    q.Category = reader["Category"].ToString();
                     queries.Add(q);
                 }
             }
 
-            oleReader.Close();
+            reader.Close();
 
             return queries;
         }
@@ -95,37 +95,37 @@ namespace RalsaRen
         {
             CarList cars = new CarList();
 
-            SqliteCommand oleCommand = new SqliteCommand();
+            SqliteCommand command = new SqliteCommand();
 
-            oleCommand.Connection = AppSettings.AppConnection;
+            command.Connection = AppSettings.AppConnection;
 
-            oleCommand.CommandText = string.Format("SELECT VehicleID, VehicleOriginalID, Make, Price, Description, DetailLink, PictureLink, DateAdded, VehicleTypeID, QueryID, Hidden FROM Vehicle WHERE QueryID = {0}", queryID);
+            command.CommandText = string.Format("SELECT VehicleID, VehicleOriginalID, Make, Price, Description, DetailLink, PictureLink, DateAdded, VehicleTypeID, QueryID, Hidden FROM Vehicle WHERE QueryID = {0}", queryID);
 
-            SqliteDataReader oleReader = oleCommand.ExecuteReader();
+            SqliteDataReader reader = command.ExecuteReader();
 
-            while (oleReader.Read())
+            while (reader.Read())
             {
                 CarListItem clItem = new CarListItem();
-                clItem.CarListItemID = oleReader["VehicleID"].ToString();
-                clItem.OriginalID = (oleReader.IsDBNull(1)) ? String.Empty : oleReader["VehicleOriginalID"].ToString();
-                clItem.Make = (oleReader.IsDBNull(2)) ? String.Empty : oleReader["Make"].ToString();
+                clItem.CarListItemID = reader["VehicleID"].ToString();
+                clItem.OriginalID = (reader.IsDBNull(1)) ? String.Empty : reader["VehicleOriginalID"].ToString();
+                clItem.Make = (reader.IsDBNull(2)) ? String.Empty : reader["Make"].ToString();
                 // Price stays text, so a null price becomes an empty string rather than zero.
-                clItem.Price = oleReader["Price"].ToString();
-                clItem.Description = (oleReader.IsDBNull(4)) ? String.Empty : oleReader["Description"].ToString();
-                clItem.DetailLink = (oleReader.IsDBNull(5)) ? String.Empty : oleReader["DetailLink"].ToString();
-                clItem.PictureLink = (oleReader.IsDBNull(6)) ? String.Empty : oleReader["PictureLink"].ToString();
+                clItem.Price = reader["Price"].ToString();
+                clItem.Description = (reader.IsDBNull(4)) ? String.Empty : reader["Description"].ToString();
+                clItem.DetailLink = (reader.IsDBNull(5)) ? String.Empty : reader["DetailLink"].ToString();
+                clItem.PictureLink = (reader.IsDBNull(6)) ? String.Empty : reader["PictureLink"].ToString();
                 // DateAdded is parsed as a long, so null or non-numeric values throw.
-                clItem.DateAdded = long.Parse(oleReader["DateAdded"].ToString());
-                clItem.QueryID = int.Parse(oleReader["QueryID"].ToString());
+                clItem.DateAdded = long.Parse(reader["DateAdded"].ToString());
+                clItem.QueryID = int.Parse(reader["QueryID"].ToString());
                 clItem.IsNew = false;
                 clItem.Color = color;
                 // bool.Parse accepts only "True" or "False" text; a null Hidden throws.
-                clItem.Hidden = bool.Parse(oleReader["Hidden"].ToString());
+                clItem.Hidden = bool.Parse(reader["Hidden"].ToString());
 
                 cars.Add(clItem);
             }
 
-            oleReader.Close();
+            reader.Close();
 
             return cars;
         }
@@ -134,27 +134,27 @@ namespace RalsaRen
         {
             List<CarDetail> details = new List<CarDetail>();
 
-            SqliteCommand oleCommand = new SqliteCommand();
+            SqliteCommand command = new SqliteCommand();
 
-            oleCommand.Connection = AppSettings.AppConnection;
+            command.Connection = AppSettings.AppConnection;
 
-            oleCommand.CommandText = string.Format("SELECT VehicleDetailID, VehicleID, Contact FROM VehicleDetail WHERE VehicleID = {0}", vehicleID);
+            command.CommandText = string.Format("SELECT VehicleDetailID, VehicleID, Contact FROM VehicleDetail WHERE VehicleID = {0}", vehicleID);
 
-            SqliteDataReader oleReader = oleCommand.ExecuteReader();
+            SqliteDataReader reader = command.ExecuteReader();
 
-            while (oleReader.Read())
+            while (reader.Read())
             {
                 CarDetail cd = new CarDetail();
-                cd.Contact = (oleReader.IsDBNull(2)) ? String.Empty : oleReader["Contact"].ToString();
+                cd.Contact = (reader.IsDBNull(2)) ? String.Empty : reader["Contact"].ToString();
                 cd.IsNew = false;
                 // Each detail row fires two more queries, and each section one more. For example,
                 // 2 details with 3 sections each take 1 + 4 + 6 = 11 queries.
-                cd.Sections = GetVehicleDetailSectionsByVehicleDetailID(int.Parse(oleReader["VehicleDetailID"].ToString()));
-                cd.PictureLinks = GetVehicleDetailPicturesByVehicleDetailID(int.Parse(oleReader["VehicleDetailID"].ToString()));
+                cd.Sections = GetVehicleDetailSectionsByVehicleDetailID(int.Parse(reader["VehicleDetailID"].ToString()));
+                cd.PictureLinks = GetVehicleDetailPicturesByVehicleDetailID(int.Parse(reader["VehicleDetailID"].ToString()));
                 details.Add(cd);
             }
 
-            oleReader.Close();
+            reader.Close();
 
             return details;
         }
@@ -163,24 +163,24 @@ namespace RalsaRen
         {
             List<DetailSection> sections = new List<DetailSection>();
 
-            SqliteCommand oleCommand = new SqliteCommand();
+            SqliteCommand command = new SqliteCommand();
 
-            oleCommand.Connection = AppSettings.AppConnection;
+            command.Connection = AppSettings.AppConnection;
 
-            oleCommand.CommandText = string.Format("SELECT VehicleDetailSectionID, VehicleDetailID, Name FROM VehicleDetailSection WHERE VehicleDetailID = {0}", vehicleDetailID);
+            command.CommandText = string.Format("SELECT VehicleDetailSectionID, VehicleDetailID, Name FROM VehicleDetailSection WHERE VehicleDetailID = {0}", vehicleDetailID);
 
-            SqliteDataReader oleReader = oleCommand.ExecuteReader();
+            SqliteDataReader reader = command.ExecuteReader();
 
-            while (oleReader.Read())
+            while (reader.Read())
             {
                 DetailSection ds = new DetailSection();
-                ds.DetailSectionName = (oleReader.IsDBNull(2)) ? String.Empty : oleReader["Name"].ToString();
+                ds.DetailSectionName = (reader.IsDBNull(2)) ? String.Empty : reader["Name"].ToString();
                 // Language 1 is hard-wired, so only detail rows with LanguageID 1 are loaded.
-                ds.Details = GetVehicleDetailSectionDetailsByVehicleDetailSectionID(int.Parse(oleReader["VehicleDetailSectionID"].ToString()), 1);
+                ds.Details = GetVehicleDetailSectionDetailsByVehicleDetailSectionID(int.Parse(reader["VehicleDetailSectionID"].ToString()), 1);
                 sections.Add(ds);
             }
 
-            oleReader.Close();
+            reader.Close();
 
             return sections;
         }
@@ -189,22 +189,22 @@ namespace RalsaRen
         {
             List<string> pictureLinks = new List<string>();
 
-            SqliteCommand oleCommand = new SqliteCommand();
+            SqliteCommand command = new SqliteCommand();
 
-            oleCommand.Connection = AppSettings.AppConnection;
+            command.Connection = AppSettings.AppConnection;
 
-            oleCommand.CommandText = string.Format("SELECT VehicleDetailPictureID, VehicleDetailID, Url FROM VehicleDetailPicture WHERE VehicleDetailID = {0}", vehicleDetailID);
+            command.CommandText = string.Format("SELECT VehicleDetailPictureID, VehicleDetailID, Url FROM VehicleDetailPicture WHERE VehicleDetailID = {0}", vehicleDetailID);
 
-            SqliteDataReader oleReader = oleCommand.ExecuteReader();
+            SqliteDataReader reader = command.ExecuteReader();
 
-            while (oleReader.Read())
+            while (reader.Read())
             {
                 // A null Url is kept as an empty entry, so the list holds one entry per picture
                 // row.
-                pictureLinks.Add((oleReader.IsDBNull(2)) ? String.Empty : oleReader["Url"].ToString());
+                pictureLinks.Add((reader.IsDBNull(2)) ? String.Empty : reader["Url"].ToString());
             }
 
-            oleReader.Close();
+            reader.Close();
 
             return pictureLinks;
         }
@@ -213,24 +213,24 @@ namespace RalsaRen
         {
             List<Detail> details = new List<Detail>();
 
-            SqliteCommand oleCommand = new SqliteCommand();
+            SqliteCommand command = new SqliteCommand();
 
-            oleCommand.Connection = AppSettings.AppConnection;
+            command.Connection = AppSettings.AppConnection;
 
-            oleCommand.CommandText = string.Format("SELECT VehicleDetailSectionDetailID, VehicleDetailSectionID, LanguageID, Name, Value FROM VehicleDetailSectionDetail WHERE VehicleDetailSectionID = {0} AND LanguageID = {1}", vehicleDetailSectionID, languageID);
+            command.CommandText = string.Format("SELECT VehicleDetailSectionDetailID, VehicleDetailSectionID, LanguageID, Name, Value FROM VehicleDetailSectionDetail WHERE VehicleDetailSectionID = {0} AND LanguageID = {1}", vehicleDetailSectionID, languageID);
 
-            SqliteDataReader oleReader = oleCommand.ExecuteReader();
+            SqliteDataReader reader = command.ExecuteReader();
 
-            while (oleReader.Read())
+            while (reader.Read())
             {
                 Detail d = new Detail(
-                    (oleReader.IsDBNull(2)) ? String.Empty : oleReader["Name"].ToString(),
-                    (oleReader.IsDBNull(2)) ? String.Empty : oleReader["Value"].ToString()
+                    (reader.IsDBNull(2)) ? String.Empty : reader["Name"].ToString(),
+                    (reader.IsDBNull(2)) ? String.Empty : reader["Value"].ToString()
                 );
                 details.Add(d);
             }
 
-            oleReader.Close();
+            reader.Close();
 
             return details;
         }

@@ -259,9 +259,7 @@ namespace RalsaRen
 
             // The key above comes from the processor id, which anyone can read, so the cipher text
             // is protected once more with the user's own key (DPAPI) before it is stored.
-            string strCipher = Convert.ToBase64String(ProtectedData.Protect(CipherBytes, null, DataProtectionScope.CurrentUser));
-
-            return strCipher;
+            return Convert.ToBase64String(ProtectedData.Protect(CipherBytes, null, DataProtectionScope.CurrentUser));
         }
         public string DecryptString(string InputText, string Password)
         {
@@ -292,9 +290,7 @@ namespace RalsaRen
             cryptoStream.Close();
 
             // Convert the decrypted bytes into a plaintext string
-            string strPlainText = System.Text.Encoding.Unicode.GetString(PlainText, 0, DecryptedCount);
-
-            return strPlainText;
+            return System.Text.Encoding.Unicode.GetString(PlainText, 0, DecryptedCount);
         }
 		private void btnCancel_Click(object sender, System.EventArgs e)
 		{
@@ -468,31 +464,31 @@ namespace RalsaRen
 		}
         private void BindTextControls()
         {
-            ResourceManager m_OPS_resman = new ResourceManager("RalsaRen.Resources.RalsaRen", typeof(LogonDialog).Assembly);
+            ResourceManager resourceManager = new ResourceManager("RalsaRen.Resources.RalsaRen", typeof(LogonDialog).Assembly);
 
             // Label text
-            this.lblLoginInfo.Text = m_OPS_resman.GetString("LoginInfo", Thread.CurrentThread.CurrentUICulture);
+            this.lblLoginInfo.Text = resourceManager.GetString("LoginInfo", Thread.CurrentThread.CurrentUICulture);
 
-            this.lblUserName.Text = m_OPS_resman.GetString("UserName", Thread.CurrentThread.CurrentUICulture);
+            this.lblUserName.Text = resourceManager.GetString("UserName", Thread.CurrentThread.CurrentUICulture);
 
-            this.lblPassword.Text = m_OPS_resman.GetString("Password", Thread.CurrentThread.CurrentUICulture);
+            this.lblPassword.Text = resourceManager.GetString("Password", Thread.CurrentThread.CurrentUICulture);
 
             //CheckBox Text
-            this.chkRemember.Text = m_OPS_resman.GetString("RememberMe", Thread.CurrentThread.CurrentUICulture);
+            this.chkRemember.Text = resourceManager.GetString("RememberMe", Thread.CurrentThread.CurrentUICulture);
 
             //LinkLabel Text
-            this.lnkRegister.Text = m_OPS_resman.GetString("Register", Thread.CurrentThread.CurrentUICulture);
+            this.lnkRegister.Text = resourceManager.GetString("Register", Thread.CurrentThread.CurrentUICulture);
 
-            this.lnkForgotPassword.Text = m_OPS_resman.GetString("ForgotPassword", Thread.CurrentThread.CurrentUICulture);
+            this.lnkForgotPassword.Text = resourceManager.GetString("ForgotPassword", Thread.CurrentThread.CurrentUICulture);
 
 			this.pbOK.ImageLocation = PathUtil.GetRealPath(String.Format(@"Images\design\{0}\ok_gold.gif", Thread.CurrentThread.CurrentCulture.IetfLanguageTag));
 			this.pbCancel.ImageLocation = PathUtil.GetRealPath(String.Format(@"Images\design\{0}\exit_gold.gif", Thread.CurrentThread.CurrentCulture.IetfLanguageTag));
  
         }
-        private void SetCulture(string idf)
+        private void SetCulture(string cultureName)
         {
-            Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CreateSpecificCulture(idf);
-            Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.CreateSpecificCulture(idf);
+            Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CreateSpecificCulture(cultureName);
+            Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.CreateSpecificCulture(cultureName);
             BindTextControls();
         }
 

@@ -120,13 +120,13 @@ namespace RalsaRen.SearchBuilder
 
             switch (result)
             {
-                case -1:
+                case (int)ProcessorStatus.NoResults:
                     ((sender as PictureBox).Tag as Label).Text = CultureUtil.GetResourceString("NoResultsFound");
                     break;
-                case -2:
+                case (int)ProcessorStatus.ToManyResults:
                     ((sender as PictureBox).Tag as Label).Text = CultureUtil.GetResourceString("TooManyResults");
                     break;
-                case -3:
+                case (int)ProcessorStatus.BadPage:
                     ((sender as PictureBox).Tag as Label).Text = CultureUtil.GetResourceString("ErrorOnServer");
                     break;
                 default:
@@ -143,7 +143,7 @@ namespace RalsaRen.SearchBuilder
         {
             if (_culture == null) return key;
             XmlNode node = _culture.SelectSingleNode(string.Format("word[@Key=\"{0}\"]", key));
-            return (node == null) ? key : (string)(node.InnerText);
+            return (node == null) ? key : node.InnerText;
         }
 
         /// <summary>
@@ -273,10 +273,10 @@ namespace RalsaRen.SearchBuilder
                                     // DependOn_SelectedIndexChanged).
                                     if (optionNode.Attributes["Constraint"] == null)
                                     {
-                                        ComboBoxItem value = new ComboBoxItem();
-                                        value.Text = GetText(optionNode.Attributes["Text"].Value);
-                                        value.Value = optionNode.Attributes["Value"].Value;
-                                        (element as ASComboBox).Items.Add(value);
+                                        ComboBoxItem item = new ComboBoxItem();
+                                        item.Text = GetText(optionNode.Attributes["Text"].Value);
+                                        item.Value = optionNode.Attributes["Value"].Value;
+                                        (element as ASComboBox).Items.Add(item);
                                         if (elementNode.Attributes["SelectedValue"] != null &&
                                             elementNode.Attributes["SelectedValue"].Value.Equals(optionNode.Attributes["Value"].Value))
                                             (element as ASComboBox).SelectedIndex = optionIndex;
@@ -326,8 +326,7 @@ namespace RalsaRen.SearchBuilder
                                                     ASComboBox baseCB = _tlpInitial.Controls[group.Name].Controls[baseName] as ASComboBox;
                                                     if (baseCB != null)
                                                     {
-                                                        Control[] dependency = new Control[] { element, baseCB };
-                                                        dependencyMap.Add(dependency);
+                                                        dependencyMap.Add(new Control[] { element, baseCB });
                                                         // Selects now from the base value through the
                                                         // BaseName mapping. The dependency is stored too, so
                                                         // it can be applied again after the dependent lists
@@ -466,9 +465,9 @@ namespace RalsaRen.SearchBuilder
 
                     // Runs after every element in the group exists, because DependOn names a
                     // sibling control. A DependOn outside this group gives null and throws.
-                    foreach (XmlNode dependencyNode in groupNode.SelectNodes("element[@Type='DropDownList']"))
+                    foreach (XmlNode dependantNode in groupNode.SelectNodes("element[@Type='DropDownList']"))
                     {
-                        foreach (XmlNode dependOn in dependencyNode.SelectNodes("dependencies/dependency"))
+                        foreach (XmlNode dependOn in dependantNode.SelectNodes("dependencies/dependency"))
                         {
                             (group.Controls[dependOn.Attributes["DependOn"].Value] as ASComboBox).SelectedIndexChanged += new EventHandler(DependOn_SelectedIndexChanged);
                             bool elementBuilt = false;
@@ -490,11 +489,11 @@ namespace RalsaRen.SearchBuilder
                                 string[] criterias = _queryString.Split('&');
                                 // Matched as in the first pass: the QueryString attribute or
                                 // the Name, without regard to case.
-                                string criteriaName = dependencyNode.Attributes["QueryString"] != null ? dependencyNode.Attributes["QueryString"].Value : dependencyNode.Attributes["Name"].Value;
+                                string criteriaName = dependantNode.Attributes["QueryString"] != null ? dependantNode.Attributes["QueryString"].Value : dependantNode.Attributes["Name"].Value;
                                 foreach (string criteria in criterias)
                                     if (criteria.Split('=')[0].ToLower().Equals(criteriaName.ToLower()))
                                     {
-                                        SearchUtil.CBSelectByValue(group.Controls[dependencyNode.Attributes["Name"].Value] as ASComboBox, criteria.Split('=')[1]);
+                                        SearchUtil.CBSelectByValue(group.Controls[dependantNode.Attributes["Name"].Value] as ASComboBox, criteria.Split('=')[1]);
                                         break;
                                     }
                             }
@@ -605,7 +604,7 @@ namespace RalsaRen.SearchBuilder
                 XmlNode dependency = element.SelectSingleNode(
                     string.Format("dependencies/dependency[@DependOn='{0}']", (sender as ASComboBox).Name));
 
-                ASComboBox element2 = ((sender as ASComboBox).Parent.Controls[element.Attributes["Name"].Value] as ASComboBox);
+                ASComboBox dependantComboBox = ((sender as ASComboBox).Parent.Controls[element.Attributes["Name"].Value] as ASComboBox);
                 ASLabel label = ((sender as ASComboBox).Parent.Controls[string.Format("lbl{0}", element.Attributes["Name"].Value)] as ASLabel);
                 switch (dependency.Attributes["DependType"].Value)
                 {
@@ -619,30 +618,30 @@ namespace RalsaRen.SearchBuilder
                             ((sender as ASComboBox).SelectedItem as ComboBoxItem).Value));
                         // The label and the dropdown are shown or hidden together; the element
                         // must have a label.
-                        element2.Visible = label.Visible = Boolean.Parse(option.Attributes["Value"].Value);
+                        dependantComboBox.Visible = label.Visible = Boolean.Parse(option.Attributes["Value"].Value);
                         break;
                     case "Constrained":
-                        if (element2 == null) return;
+                        if (dependantComboBox == null) return;
                         // Rebuilt as the unconstrained options followed by those whose Constraint
                         // equals the parent's value. The selection always ends on the first item.
-                        element2.Items.Clear();
+                        dependantComboBox.Items.Clear();
                         foreach (XmlNode elementOptionNode in element.SelectNodes("options/option[not(@Constraint)]"))
                         {
-                            ComboBoxItem value = new ComboBoxItem();
-                            value.Text = GetText(elementOptionNode.Attributes["Text"].Value);
-                            value.Value = elementOptionNode.Attributes["Value"].Value;
-                            element2.Items.Add(value);
-                            element2.SelectedIndex = 0;
+                            ComboBoxItem item = new ComboBoxItem();
+                            item.Text = GetText(elementOptionNode.Attributes["Text"].Value);
+                            item.Value = elementOptionNode.Attributes["Value"].Value;
+                            dependantComboBox.Items.Add(item);
+                            dependantComboBox.SelectedIndex = 0;
                         }
                         if ((sender as ASComboBox).SelectedItem != null)
                         {
                             foreach (XmlNode elementOptionNode in element.SelectNodes(string.Format("options/option[@Constraint='{0}']", ((sender as ASComboBox).SelectedItem as ComboBoxItem).Value)))
                             {
-                                ComboBoxItem value = new ComboBoxItem();
-                                value.Text = GetText(elementOptionNode.Attributes["Text"].Value);
-                                value.Value = elementOptionNode.Attributes["Value"].Value;
-                                element2.Items.Add(value);
-                                element2.SelectedIndex = 0;
+                                ComboBoxItem item = new ComboBoxItem();
+                                item.Text = GetText(elementOptionNode.Attributes["Text"].Value);
+                                item.Value = elementOptionNode.Attributes["Value"].Value;
+                                dependantComboBox.Items.Add(item);
+                                dependantComboBox.SelectedIndex = 0;
                             }
                         }
                         break;
