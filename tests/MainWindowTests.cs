@@ -249,7 +249,7 @@ namespace RalsaRen.Tests
             Assert.Equal("(QueryID = " + q1.QueryID + ")", bs.Filter);
             Assert.Equal(1, VisibleRows(frm));
 
-            Call(frm, "lnkQuerShowAll_LinkClicked", null);
+            Call(frm, "lnkQueryShowAll_LinkClicked", null);
             Assert.True(String.IsNullOrEmpty(bs.Filter));
             Assert.Equal(2, VisibleRows(frm));
 

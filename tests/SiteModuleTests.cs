@@ -164,7 +164,7 @@ namespace RalsaRen.Tests
             Assert.Equal(2, tgvSearch.Nodes[0].Nodes.Count);
             WaitFor(() => "0/4".Equals(tgvSearch.Nodes[0].Cells[2].Value));
 
-            Call("lnkQuerShowAll_LinkClicked", null, null);
+            Call("lnkQueryShowAll_LinkClicked", null, null);
             DataGridView grid = Find<DataGridView>(_frm, "dataGridView1");
             Assert.Equal(4, grid.Rows.Count);
             foreach (DataGridViewRow row in grid.Rows)

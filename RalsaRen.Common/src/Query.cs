@@ -14,7 +14,7 @@ namespace RalsaRen.Common
 		private Thread pictureThread;
 
 		IProcessor processor;
-		System.Timers.Timer t;
+		System.Timers.Timer timer;
 		
 		#region Properties
 		public event PropertyChangedEventHandler PropertyChanged;
@@ -173,10 +173,9 @@ namespace RalsaRen.Common
 		{            
             // The timer is halted while the list is fetched so no second fetch overlaps this one.
             // Done rearms it once the processor reports back.
-            t.Stop();
+            timer.Stop();
 			State = QueryState.Working;
-            ParameterizedThreadStart work = new ParameterizedThreadStart(processor.GetList);
-            workerThread = new Thread(work);
+            workerThread = new Thread(new ParameterizedThreadStart(processor.GetList));
 			workerThread.Start(this);
 			
 		}
@@ -263,7 +262,7 @@ namespace RalsaRen.Common
 			{
 				_UIForm.ShowQueryAlert(this, status);
                 State = QueryState.Running;
-                t.Start();
+                timer.Start();
 				return;
 			}
 			else if (status > 0)
@@ -301,11 +300,11 @@ namespace RalsaRen.Common
 				detailThread.Priority = ThreadPriority.BelowNormal;
 				detailThread.Start(UIForm);
 			}
-			if (!t.Enabled)
+			if (!timer.Enabled)
 			{
-				t.Enabled = true;
+				timer.Enabled = true;
 			}
-			t.Start();
+			timer.Start();
 		}
 		private int _interval = AppSettings.QueryInterval;
 		public int Interval
@@ -325,12 +324,12 @@ namespace RalsaRen.Common
 			if (State != QueryState.Stopped) return;
 			
 			State = QueryState.Running;
-			if (t == null)
+			if (timer == null)
 			{
-				t = new System.Timers.Timer(_interval);
-				t.Elapsed += new ElapsedEventHandler(DoWork);
+				timer = new System.Timers.Timer(_interval);
+				timer.Elapsed += new ElapsedEventHandler(DoWork);
 			}
-			t.Interval = _interval;
+			timer.Interval = _interval;
 			// Resumes items left on the stacks by an earlier Stop.
 			if (_pictureQueue.Count > 0)
 			{
@@ -352,9 +351,9 @@ namespace RalsaRen.Common
 			if (State == QueryState.Stopped) return;
 			State = QueryState.Stopped;
 			// Without a timer, Start never ran, so there are no threads to abort.
-			if (t == null) return;
+			if (timer == null) return;
 			
-			t.Stop();
+			timer.Stop();
 			if (workerThread != null && workerThread.IsAlive)
 			{
 				try

@@ -43,7 +43,7 @@ namespace RalsaRen
 			// The results tab is reachable only once at least one search row exists.
 			if (tgvSearch.Rows.Count == 0)
 			{
-				MessageBox.Show((string)CultureUtil.GetResourceString("MakeSelectionFirst"));
+				MessageBox.Show(CultureUtil.GetResourceString("MakeSelectionFirst"));
 
 				return;
 			}
@@ -127,7 +127,7 @@ namespace RalsaRen
 		/// </summary>
 		private void DeleteFromQueryList(List<int> queryGroupIDList, List<int> queryIDList)
 		{
-			if (MessageBox.Show((string)CultureUtil.GetResourceString("DeleteAlert"), (string)CultureUtil.GetResourceString("Confirm"),
+			if (MessageBox.Show(CultureUtil.GetResourceString("DeleteAlert"), CultureUtil.GetResourceString("Confirm"),
 				MessageBoxButtons.YesNo) != DialogResult.Yes)
 			{
 				return;
@@ -349,15 +349,13 @@ namespace RalsaRen
 
 		private TreeGridNode GetNodeByQueryGroupID(int queryGroupID)
 		{
-			TreeGridNode node;
 			foreach (TreeGridNode tgn in tgvSearch.Nodes)
 			{
 				// Only top-level nodes are searched. Returns null when no group matches; a
 				// non-numeric ID cell makes int.Parse throw.
 				if (int.Parse(tgn.Cells[0].Value.ToString()) == queryGroupID)
 				{
-					node = tgn;
-					return node;
+					return tgn;
 				}
 			}
 
@@ -366,7 +364,7 @@ namespace RalsaRen
 
 		private void cmsQuery_miClear_Click(object sender, EventArgs e)
 		{
-			if (MessageBox.Show((string)CultureUtil.GetResourceString("DeleteAlert"), (string)CultureUtil.GetResourceString("Confirm"),
+			if (MessageBox.Show(CultureUtil.GetResourceString("DeleteAlert"), CultureUtil.GetResourceString("Confirm"),
 				MessageBoxButtons.YesNo) != DialogResult.Yes)
 			{
 				return;
@@ -403,7 +401,7 @@ namespace RalsaRen
 
 		private void cmsQuery_miDelete_Click(object sender, EventArgs e)
 		{
-			if (MessageBox.Show((string)CultureUtil.GetResourceString("DeleteAlert"), (string)CultureUtil.GetResourceString("Confirm"),
+			if (MessageBox.Show(CultureUtil.GetResourceString("DeleteAlert"), CultureUtil.GetResourceString("Confirm"),
 				MessageBoxButtons.YesNo) != DialogResult.Yes)
 			{
 				return;
@@ -473,25 +471,25 @@ namespace RalsaRen
 
 		private void HideVehicles()
 		{
-			CurrencyManager _cm;
+			CurrencyManager cm;
 
 			// The DataGridView refuses to hide the row at the currency manager's current position,
 			// so that position first moves to a row that stays visible, where there is one, and
 			// binding is suspended while visibility changes and resumed afterwards.
-			_cm = (CurrencyManager) this.BindingContext[dataGridView1.DataSource];
-			if (_cm.Position >= 0 && (bool)dataGridView1.Rows[_cm.Position].Cells["Hidden"].Value)
+			cm = (CurrencyManager) this.BindingContext[dataGridView1.DataSource];
+			if (cm.Position >= 0 && (bool)dataGridView1.Rows[cm.Position].Cells["Hidden"].Value)
 			{
 				foreach (DataGridViewRow dgvr in dataGridView1.Rows)
 				{
 					if (!(bool)dgvr.Cells["Hidden"].Value)
 					{
-						_cm.Position = dgvr.Index;
+						cm.Position = dgvr.Index;
 						break;
 					}
 				}
 			}
 			// Temporarily turn off binding
-			_cm.SuspendBinding();
+			cm.SuspendBinding();
 
 			foreach (DataGridViewRow dgvr in dataGridView1.Rows)
 			{
@@ -507,12 +505,12 @@ namespace RalsaRen
 			}
 
 			// Restore binding operation.
-			_cm.ResumeBinding();
+			cm.ResumeBinding();
 		}
 
 		private void cmsList_tsmDelete_Click(object sender, EventArgs e)
 		{
-			if (MessageBox.Show((string)CultureUtil.GetResourceString("DeleteAlert"), (string)CultureUtil.GetResourceString("Confirm"),
+			if (MessageBox.Show(CultureUtil.GetResourceString("DeleteAlert"), CultureUtil.GetResourceString("Confirm"),
 				MessageBoxButtons.YesNo) != DialogResult.Yes)
 			{
 				return;
@@ -604,7 +602,7 @@ namespace RalsaRen
 					// nothing happens while hints are off.
 					if (e.ColumnIndex == tgvSearch.Columns["Settings"].Index)
 					{
-						ttMain.SetToolTip(tgvSearch, (string)CultureUtil.GetResourceString("Edit"));
+						ttMain.SetToolTip(tgvSearch, CultureUtil.GetResourceString("Edit"));
 						return;
 					}
 					else if (e.ColumnIndex == tgvSearch.Columns["State"].Index)
@@ -622,32 +620,32 @@ namespace RalsaRen
 						switch (queryState)
 						{
 							case QueryState.Running:
-								ttMain.SetToolTip(tgvSearch, string.Format("{0}: {1}", (string)CultureUtil.GetResourceString("State"),
-									(string)CultureUtil.GetResourceString("Running")));
+								ttMain.SetToolTip(tgvSearch, string.Format("{0}: {1}", CultureUtil.GetResourceString("State"),
+									CultureUtil.GetResourceString("Running")));
 								return;
 							case QueryState.Working:
-								ttMain.SetToolTip(tgvSearch, string.Format("{0}: {1}", (string)CultureUtil.GetResourceString("State"), 
-									(string)CultureUtil.GetResourceString("Working")));
+								ttMain.SetToolTip(tgvSearch, string.Format("{0}: {1}", CultureUtil.GetResourceString("State"), 
+									CultureUtil.GetResourceString("Working")));
 								return;
 							case QueryState.Stopped:
-								ttMain.SetToolTip(tgvSearch, string.Format("{0}: {1}", (string)CultureUtil.GetResourceString("State"), 
-									(string)CultureUtil.GetResourceString("Stopped")));
+								ttMain.SetToolTip(tgvSearch, string.Format("{0}: {1}", CultureUtil.GetResourceString("State"), 
+									CultureUtil.GetResourceString("Stopped")));
 								return;
 						}
 					}
 					else if (e.ColumnIndex == tgvSearch.Columns["Start"].Index)
 					{
-						ttMain.SetToolTip(tgvSearch, (string)CultureUtil.GetResourceString("Start"));
+						ttMain.SetToolTip(tgvSearch, CultureUtil.GetResourceString("Start"));
 						return;
 					}
 					else if (e.ColumnIndex == tgvSearch.Columns["Stop"].Index)
 					{
-						ttMain.SetToolTip(tgvSearch, (string)CultureUtil.GetResourceString("Stop"));
+						ttMain.SetToolTip(tgvSearch, CultureUtil.GetResourceString("Stop"));
 						return;
 					}
 					else if (e.ColumnIndex == tgvSearch.Columns["Delete"].Index)
 					{
-						ttMain.SetToolTip(tgvSearch, (string)CultureUtil.GetResourceString("Delete"));
+						ttMain.SetToolTip(tgvSearch, CultureUtil.GetResourceString("Delete"));
 						return;
 					}
 					else
@@ -675,8 +673,8 @@ namespace RalsaRen
 		private void MainFrm_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			if (MessageBox.Show(
-				(string)CultureUtil.GetResourceString("CloseAlert"),
-				(string)CultureUtil.GetResourceString("Confirm"), MessageBoxButtons.YesNo,
+				CultureUtil.GetResourceString("CloseAlert"),
+				CultureUtil.GetResourceString("Confirm"), MessageBoxButtons.YesNo,
 				MessageBoxIcon.Question) == DialogResult.No)
 			{
 				e.Cancel = true;

@@ -524,7 +524,7 @@ namespace RalsaRen
             this.pbShowAllQuery.TabIndex = 7;
             this.pbShowAllQuery.TabStop = false;
             // The picture does what its link does; the handler reads nothing of its arguments.
-            this.pbShowAllQuery.Click += delegate(object sender, System.EventArgs e) { this.lnkQuerShowAll_LinkClicked(sender, null); };
+            this.pbShowAllQuery.Click += delegate(object sender, System.EventArgs e) { this.lnkQueryShowAll_LinkClicked(sender, null); };
             // 
             // lnkQueryShowAll
             // 
@@ -535,7 +535,7 @@ namespace RalsaRen
             this.lnkQueryShowAll.TabIndex = 8;
             this.lnkQueryShowAll.TabStop = true;
             this.lnkQueryShowAll.Text = "Show all";
-            this.lnkQueryShowAll.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkQuerShowAll_LinkClicked);
+            this.lnkQueryShowAll.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkQueryShowAll_LinkClicked);
             // 
             // pbDeleteQuery
             // 

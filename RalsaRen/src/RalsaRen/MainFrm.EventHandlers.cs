@@ -441,7 +441,7 @@ namespace RalsaRen
         }
         #endregion
 
-        private void lnkQuerShowAll_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void lnkQueryShowAll_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             FilterVehicles(new List<string>());
             HideVehicles();
@@ -510,7 +510,7 @@ namespace RalsaRen
         {
             _advancedTabFilled = false;
             List<string> criteria = new List<string>();
-            List<string> queryList = new List<string>();
+            List<string> queryStringParts = new List<string>();
             foreach (XmlNode groupNode in _configuration.DocumentElement.SelectNodes(string.Format("category[@Name='{0}']/group", (cbCategory.SelectedItem as ComboBoxItem).Value)))
             {
                 foreach (XmlNode xmlNode in groupNode.SelectNodes("element"))
@@ -577,7 +577,7 @@ namespace RalsaRen
                             }
                             // The query string is built from name=value pairs, for example
                             // "make=12&model=Focus" once joined with "&".
-                            queryList.Add(string.Format("{0}={1}", xmlNode.Attributes["Name"].Value, value));
+                            queryStringParts.Add(string.Format("{0}={1}", xmlNode.Attributes["Name"].Value, value));
                         }
                     }
                 }
@@ -604,7 +604,7 @@ namespace RalsaRen
 
                 //Replace the criteria for the detailed search
                 if (sender == null)
-                    queryGroup.QueryString = string.Join("&", queryList.ToArray());
+                    queryGroup.QueryString = string.Join("&", queryStringParts.ToArray());
                 queryGroup.SearchCriteria = string.Join(", ", criteria.ToArray());
 
                 foreach (AdvancedDataGridView.TreeGridNode node in tgvSearch.Nodes)
@@ -691,7 +691,7 @@ namespace RalsaRen
                 queryGroup.QueryGroupID = 0;
 
                 if (sender == null) 
-                    queryGroup.QueryString = string.Join("&", queryList.ToArray());
+                    queryGroup.QueryString = string.Join("&", queryStringParts.ToArray());
                 queryGroup.SearchCriteria = string.Join(", ", criteria.ToArray());
 
                 List<string> sites = new List<string>();
