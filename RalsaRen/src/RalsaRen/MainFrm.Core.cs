@@ -88,7 +88,7 @@ namespace RalsaRen
         /// <summary>
         /// The currency written before the price.
         /// </summary>
-        private string _cPrice = "EUR";
+        private string _currency = "EUR";
 
         /// <summary>
         /// TRUE while the header is dragged; StartPoint is where it was pressed.

@@ -611,7 +611,7 @@ namespace RalsaRen
                 {
                     if (node.Cells[0].Value.ToString().Equals(queryGroup.QueryGroupID.ToString()))
                     {
-                        node.Cells[8].Value = queryGroup.SearchCriteria;
+                        node.Cells[(int)AppSettings.ResultsGridColumnIndex.Criteria].Value = queryGroup.SearchCriteria;
                     }
                 }
 
@@ -657,7 +657,7 @@ namespace RalsaRen
                 {
                     if (node.Cells[0].Value.ToString().Equals(queryGroup.QueryGroupID.ToString()))
                     {
-                        node.Cells[8].Value = queryGroup.SearchCriteria;
+                        node.Cells[(int)AppSettings.ResultsGridColumnIndex.Criteria].Value = queryGroup.SearchCriteria;
                     }
                 }
 
@@ -746,11 +746,11 @@ namespace RalsaRen
                         {
                             tgvSearch_CellClick(tgvSearch,
                                                 new DataGridViewCellEventArgs(
-                                                    8,
+                                                    (int)AppSettings.ResultsGridColumnIndex.Criteria,
                                                     i)
                                                 );
 
-                            tgvSearch.CurrentCell = tgvSearch.Rows[i].Cells[8];
+                            tgvSearch.CurrentCell = tgvSearch.Rows[i].Cells[(int)AppSettings.ResultsGridColumnIndex.Criteria];
 
                             //set the scroll position
                             tgvSearch.CollapseNode(tgvSearch.Nodes[i]);
@@ -766,11 +766,11 @@ namespace RalsaRen
                                 {
                                     tgvSearch_CellClick(tgvSearch,
                                                 new DataGridViewCellEventArgs(
-                                                    8,
+                                                    (int)AppSettings.ResultsGridColumnIndex.Criteria,
                                                     (i + j + 1))
                                                 );
 
-                                    tgvSearch.CurrentCell = tgvSearch.Rows[i + j + 1].Cells[8];
+                                    tgvSearch.CurrentCell = tgvSearch.Rows[i + j + 1].Cells[(int)AppSettings.ResultsGridColumnIndex.Criteria];
 
                                     tgvSearch.FirstDisplayedScrollingRowIndex = i + j + 1;
                                     break;

@@ -377,7 +377,7 @@ namespace RalsaRen
                                     q.IsFirstTime = true;
                                     q.SearchCriteria = string.Format("{0} - {1}", siteName, string.Join(", ", searchCriteria.ToArray()));
 
-                                    qNode.Cells[8].Value = q.SearchCriteria;
+                                    qNode.Cells[(int)AppSettings.ResultsGridColumnIndex.Criteria].Value = q.SearchCriteria;
                                     DataUtil.UpdateQuery(q.QueryID, q.SearchCriteria, q.Url);
                                     // An existing query is restarted with the new URL. It is
                                     // stopped first only when it is Working or Running.
@@ -390,7 +390,7 @@ namespace RalsaRen
                                     // text in its own row.
                                     if (qNode.Parent.Nodes.Count == 1)
                                     {
-                                        qNode.Parent.Cells[8].Value = q.SearchCriteria;
+                                        qNode.Parent.Cells[(int)AppSettings.ResultsGridColumnIndex.Criteria].Value = q.SearchCriteria;
                                         DataUtil.UpdateQueryGroup(int.Parse(qNode.Parent.Cells[0].Value.ToString()), q.SearchCriteria, string.Empty, string.Empty);
                                     }
                                     found = true;
@@ -513,13 +513,13 @@ namespace RalsaRen
                 }
                 else
                 {
-                    for (int i2 = 0; i2 < tgvSearch.Nodes[i].Nodes.Count; i2++)
+                    for (int j = 0; j < tgvSearch.Nodes[i].Nodes.Count; j++)
                     {
-                        if ((bool)tgvSearch.Nodes[i].Nodes[i2].Cells[1].Value)
+                        if ((bool)tgvSearch.Nodes[i].Nodes[j].Cells[1].Value)
                         {
                             try
                             {
-                                Query q = GetQuery(tgvSearch.Nodes[i].Cells[0].Value.ToString(), tgvSearch.Nodes[i].Nodes[i2].Cells[0].Value.ToString());
+                                Query q = GetQuery(tgvSearch.Nodes[i].Cells[0].Value.ToString(), tgvSearch.Nodes[i].Nodes[j].Cells[0].Value.ToString());
                                 if (q != null)
                                 {
                                     q.Stop();
@@ -611,9 +611,9 @@ namespace RalsaRen
                             // collapsed, so each takes one row. The loop just above collapses them
                             // all, so the child rows of group i start at i + 1. For example, group
                             // 2's first query is at row 3.
-                            tgvSearch_CellClick(tgvSearch, new DataGridViewCellEventArgs(8, i + j + 1));
+                            tgvSearch_CellClick(tgvSearch, new DataGridViewCellEventArgs((int)AppSettings.ResultsGridColumnIndex.Criteria, i + j + 1));
                             _setVehicleAsRead = true;
-                            tgvSearch.CurrentCell = tgvSearch.Rows[i + j + 1].Cells[8];
+                            tgvSearch.CurrentCell = tgvSearch.Rows[i + j + 1].Cells[(int)AppSettings.ResultsGridColumnIndex.Criteria];
                             tgvSearch.FirstDisplayedScrollingRowIndex = i + j + 1;
                             found = true;
                             break;
@@ -643,11 +643,11 @@ namespace RalsaRen
                         // unchanged, so "1/20" less 3 stays "1/20".
                         if (queryGroupNew.IndexOf("/") > 0)
                         {
-                            string newValue1 = queryGroupNew.Split('/')[0];
-                            string newValue2 = queryGroupNew.Split('/')[1];
+                            string newPart = queryGroupNew.Split('/')[0];
+                            string totalPart = queryGroupNew.Split('/')[1];
                             int newVehicleNumber;
                             int totalVehicleNumber;
-                            if (int.TryParse(newValue1, out newVehicleNumber) && int.TryParse(newValue2, out totalVehicleNumber))
+                            if (int.TryParse(newPart, out newVehicleNumber) && int.TryParse(totalPart, out totalVehicleNumber))
                             {
                                 if (newVehicleNumber - number >= 0)
                                 {
@@ -672,11 +672,11 @@ namespace RalsaRen
                         string queryNew = tgvSearch.Nodes[i].Nodes[j].Cells[2].Value.ToString();
                         if (queryNew.IndexOf("/") > 0)
                         {
-                            string newValue1 = queryNew.Split('/')[0];
-                            string newValue2 = queryNew.Split('/')[1];
+                            string newPart = queryNew.Split('/')[0];
+                            string totalPart = queryNew.Split('/')[1];
                             int newVehicleNumber;
                             int totalVehicleNumber;
-                            if (int.TryParse(newValue1, out newVehicleNumber) && int.TryParse(newValue2, out totalVehicleNumber))
+                            if (int.TryParse(newPart, out newVehicleNumber) && int.TryParse(totalPart, out totalVehicleNumber))
                             {
                                 if (newVehicleNumber - number >= 0)
                                 {
@@ -765,19 +765,19 @@ namespace RalsaRen
                                 tgvSearch.Nodes[i].Nodes[j].DefaultCellStyle.ForeColor = UIUtil.GetResultsHeaderBackColor();
                             }
 
-                            int newVehicleFromDB = 0;
-                            int totalVehicleFromDB = 0;
+                            int groupNewVehicles = 0;
+                            int groupTotalVehicles = 0;
                             // The group cell is rebuilt as the sum over all of its child queries,
                             // not adjusted by a delta, so it cannot drift away from the table
                             // contents.
                             for (int k = 0; k < tgvSearch.Nodes[i].Nodes.Count; k++)
                             {
-                                System.Web.UI.Pair pair2 = GetVehicleNumberByQueryID(int.Parse(tgvSearch.Nodes[i].Nodes[k].Cells[0].Value.ToString()));
-                                newVehicleFromDB += (isFirstTime) ? 0 : (int)pair2.First;
-                                totalVehicleFromDB += (int)pair2.Second;
+                                System.Web.UI.Pair childPair = GetVehicleNumberByQueryID(int.Parse(tgvSearch.Nodes[i].Nodes[k].Cells[0].Value.ToString()));
+                                groupNewVehicles += (isFirstTime) ? 0 : (int)childPair.First;
+                                groupTotalVehicles += (int)childPair.Second;
                             }
-                            tgvSearch.Nodes[i].Cells[2].Value = string.Format("{0}/{1}", newVehicleFromDB, totalVehicleFromDB);
-                            if (newVehicleFromDB == 0)
+                            tgvSearch.Nodes[i].Cells[2].Value = string.Format("{0}/{1}", groupNewVehicles, groupTotalVehicles);
+                            if (groupNewVehicles == 0)
                             {
                                 tgvSearch.Nodes[i].DefaultCellStyle.ForeColor = UIUtil.GetResultsQueryForeColor();
                             }
@@ -832,8 +832,7 @@ namespace RalsaRen
                 // and its group show the reduced totals before the node is removed.
                 UpdateQueryNumberOfVehicles(q.QueryID, false);
                 node.Parent.Nodes.Remove(node);
-                int queryGroupID = q.QueryGroupID;
-                QueryGroup queryGroup = GetQueryGroup(queryGroupID.ToString());
+                QueryGroup queryGroup = GetQueryGroup(q.QueryGroupID.ToString());
                 queryGroup.QueryList.Remove(q);
                 if (queryGroup.Sites != null)
                 {

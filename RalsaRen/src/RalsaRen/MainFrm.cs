@@ -91,13 +91,13 @@ namespace RalsaRen
             {
                 DataGridViewRow dr = dataGridView1.Rows[e.RowIndex];
 
-                // Placeholder {3} (_cPrice) is written before the price ({1}). With Make "Audi",
-                // _cPrice "EUR", Price "5000" and Description "Diesel", the cell shows "Audi - EUR
+                // Placeholder {3} (_currency) is written before the price ({1}). With Make "Audi",
+                // _currency "EUR", Price "5000" and Description "Diesel", the cell shows "Audi - EUR
                 // 5000" with "Diesel" on the next line.
                 e.Value = String.Format("{0} - {3} {1}\n{2}", 
                                         dr.Cells["Make"].Value,
                                         dr.Cells["Price"].Value,
-                                        dr.Cells["Description"].Value, _cPrice);
+                                        dr.Cells["Description"].Value, _currency);
 
                 e.FormattingApplied = true;
             }
@@ -163,10 +163,10 @@ namespace RalsaRen
               
                 // Stored details for this vehicle are added to the detail view before the
                 // description is shown or fetched.
-                int queryID = int.Parse(dataGridView1["CarID", e.RowIndex].Value.ToString());
+                int vehicleID = int.Parse(dataGridView1["CarID", e.RowIndex].Value.ToString());
 
-                foreach (CarDetail detail in DataUtil.GetVehicleDetailsByVehicleID(queryID))
-                    AddDetail(queryID.ToString(), detail);
+                foreach (CarDetail detail in DataUtil.GetVehicleDetailsByVehicleID(vehicleID))
+                    AddDetail(vehicleID.ToString(), detail);
 
                 string description = dataGridView1["FullDescription", e.RowIndex].Value.ToString();
 
@@ -303,11 +303,11 @@ namespace RalsaRen
 
             cd.Contact = Util.TranslateBabelFish(lang, cd.Contact);
 
-            foreach (DetailSection ds in cd.Sections)
+            foreach (DetailSection section in cd.Sections)
             {
-                ds.DetailSectionName = Util.TranslateBabelFish(lang, ds.DetailSectionName);
+                section.DetailSectionName = Util.TranslateBabelFish(lang, section.DetailSectionName);
 
-                foreach (Detail d in ds.Details)
+                foreach (Detail d in section.Details)
                 {
                     d.Name = Util.TranslateBabelFish(lang, d.Name);
                     d.Value = Util.TranslateBabelFish(lang, d.Value);
@@ -323,10 +323,10 @@ namespace RalsaRen
         /// </summary>
         private void wbDescription_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
-            HtmlElement d = wbDescription.Document.GetElementById("ddlLanguage");
-            if (d != null)
+            HtmlElement languageDropDown = wbDescription.Document.GetElementById("ddlLanguage");
+            if (languageDropDown != null)
             {
-                d.AttachEventHandler("onchange", new EventHandler(TranslateDetails));
+                languageDropDown.AttachEventHandler("onchange", new EventHandler(TranslateDetails));
             }
 
             // The pending language is applied once and then cleared. Later page loads then keep
@@ -451,11 +451,11 @@ namespace RalsaRen
                 // then section details, then pictures.
                 int vehicleDetailId = DataUtil.InsertVehicleDetail(int.Parse(vehicleID), cd.Contact);
 
-                foreach (DetailSection ds in cd.Sections)
+                foreach (DetailSection section in cd.Sections)
                 {
-                    int vehicleDetailSectionId = DataUtil.InsertVehicleDetailSection(vehicleDetailId, ds.DetailSectionName);
+                    int vehicleDetailSectionId = DataUtil.InsertVehicleDetailSection(vehicleDetailId, section.DetailSectionName);
 
-                    foreach (Detail d in ds.Details)
+                    foreach (Detail d in section.Details)
                     {
                         DataUtil.InsertVehicleDetailSectionDetail(vehicleDetailSectionId, 1,
                                                                   d.Name, d.Value);
@@ -523,19 +523,19 @@ namespace RalsaRen
 
             string category = (cbCategory.SelectedItem as ComboBoxItem).Value;
 
-            XmlNodeList categoryNode = _configuration.DocumentElement.SelectNodes(String.Format("category[@Name='{0}']", category));
+            XmlNodeList categoryNodeList = _configuration.DocumentElement.SelectNodes(String.Format("category[@Name='{0}']", category));
             XmlNode cultureNode = _configuration.DocumentElement.SelectSingleNode(String.Format("cultures/culture[@Identifier='{0}']", Thread.CurrentThread.CurrentUICulture));
 
             // The panel size comes from the category's Width and Height attributes in the
             // configuration. The first matching category node must exist and must carry both
             // attributes.
-            tlpSearch.Width = int.Parse(categoryNode[0].Attributes["Width"].Value) - 10;
-            tlpSearch.Height = int.Parse(categoryNode[0].Attributes["Height"].Value) - pnlButtons.Height + 40;
+            tlpSearch.Width = int.Parse(categoryNodeList[0].Attributes["Width"].Value) - 10;
+            tlpSearch.Height = int.Parse(categoryNodeList[0].Attributes["Height"].Value) - pnlButtons.Height + 40;
 
             // The button panel is kept 5 pixels below the resized search panel.
             pnlButtons.Top = tlpSearch.Top + tlpSearch.Height + 5;
 
-            SearchFill sf = new SearchFill(categoryNode, cultureNode, tlpSearch, this.Font, null, queryString);
+            SearchFill sf = new SearchFill(categoryNodeList, cultureNode, tlpSearch, this.Font, null, queryString);
             sf.Sites = _configuration.DocumentElement.SelectSingleNode("sites");
             sf.SelectedSites = sites;
 
@@ -563,7 +563,7 @@ namespace RalsaRen
                 string[] availableSites = countryNode.Attributes["SiteIDList"].Value.Split(',');
                 // Array.BinarySearch gives correct results only on sorted arrays. SiteIDList and
                 // the selectedSites string must therefore list ids in ascending order.
-                string[] sSites = selectedSites.Split(',');
+                string[] selectedSiteIDs = selectedSites.Split(',');
 
                 if (tlpSearch.Controls["sites"] != null)
                 {
@@ -573,11 +573,11 @@ namespace RalsaRen
                         {
                             // Checkbox names are expected in the form "prefix_siteId". The part
                             // after the first underscore is the site id.
-                            string siteName = c.Name.Split('_')[1];
+                            string siteID = c.Name.Split('_')[1];
                             bool allIsChecked = selectedSites.Equals(String.Empty);
-                            bool theseSitesAreChecked = !selectedSites.Equals(String.Empty) && (Array.BinarySearch(sSites, siteName) >= 0);
+                            bool theseSitesAreChecked = !selectedSites.Equals(String.Empty) && (Array.BinarySearch(selectedSiteIDs, siteID) >= 0);
 
-                            bool checkIt = Array.BinarySearch(availableSites, siteName) >= 0;
+                            bool checkIt = Array.BinarySearch(availableSites, siteID) >= 0;
                             (c as CheckBox).Checked = c.Enabled = !allIsChecked && !theseSitesAreChecked ? false : checkIt;
                         }
                     }
